@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Ics = Velvario.ICal.Standard;
 using ValdeTra.Support.Collections;
-using ValdeTra.Mpp.Calendar;
 using ValdeTra.Mpp.Formatting;
-using Velvario.EnhancedCalendar.SharedModels;
 using System.Text;
-using Velvario.Views.Timeline.SharedModels;
 
 namespace ValdeTra.Mpp
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ValdeTra.Support.Xml;
 using ValdeTra.Support.Collections;
-using VelvarioStatisticsModel_PCL;
 
 namespace ValdeTra.Mpp
 {

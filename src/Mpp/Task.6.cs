@@ -3,15 +3,11 @@ namespace ValdeTra.Mpp
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Velvario.ICal;
-    using ValdeTra.Datasources;
     using ValdeTra.src.mpp;
     using ValdeTra.src.mpp.Agile;
-    using ValdeTra.src.resource.BaselineCostResource;
     using ValdeTra.src.schedule.percentSummaryTask;
     using ValdeTra.Support;
     using ValdeTra.Support.Collections;
-    using ValdeTra.Text;
 
     public partial class Task : ValdeTra.Support.Collections.ICloneable, IDisposable
     {

@@ -1,4 +1,3 @@
-using VelvarioMPP.Support;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using ValdeTra.Text;
 
 namespace ValdeTra.Mpp
 {

@@ -49,7 +49,7 @@ namespace ValdeTra.support.Fill
                     if (fillFrom is Task taskFrom && fillTo is Task taskTo)
                     {
                         var value = taskFrom.GetTaskFieldText(fieldId, 0, file.Lang);
-                        taskTo.SetField(fieldId, value, bulkFillGuid: bulkFillGuid);
+                        taskTo.SetField(fieldId, value, bulkOperationGuid: bulkFillGuid);
                     }
                     else if (fillFrom is Resource resourceFrom && fillTo is Resource resourceTo)
                     {

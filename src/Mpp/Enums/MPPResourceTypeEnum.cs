@@ -1,0 +1,12 @@
+namespace ValdeTra.Mpp
+{
+    /// <summary>
+    /// The kind of a resource.
+    /// </summary>
+    public enum MPPResourceTypeEnum
+    {
+        WORK,
+        MATERIAL,
+        COST
+    }
+}

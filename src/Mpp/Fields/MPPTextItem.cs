@@ -1,0 +1,15 @@
+namespace ValdeTra.Mpp
+{
+    /// <summary>
+    /// One entry of a resource-names text such as "Bob[50%]": the name, its units and the
+    /// resource it names.
+    /// </summary>
+    public class MPPTextItem
+    {
+        public string name;
+        public decimal units;
+        public string unitName;
+        public bool isWork = true;
+        public Resource res;
+    }
+}

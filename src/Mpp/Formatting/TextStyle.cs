@@ -1,0 +1,10 @@
+namespace ValdeTra.Mpp.Formatting
+{
+    /// <summary>
+    /// The text shown at one position of a Gantt bar: the field it shows.
+    /// </summary>
+    public class TextStyle
+    {
+        public int Field { get; set; }
+    }
+}

@@ -10,7 +10,7 @@ namespace ValdeTra.Mpp
     /// <summary>
     /// A project: its header, tasks, resources, calendars, views and settings.
     /// </summary>
-    public class MPPFile
+    public partial class MPPFile
     {
         public ProjectHeaderData ProjectHeader = new ProjectHeaderData();
         public Lang Lang = new Lang();
@@ -28,16 +28,12 @@ namespace ValdeTra.Mpp
         public UserActivityHistory UserActivityHistory = new UserActivityHistory();
         public ProjectRestrictionManager RestrictionManager;
         public RiskManagementData RiskManagement = new RiskManagementData();
-        public OutlineCodes Outline_Code = new OutlineCodes();
         public ProjectTaskStatusMethodData ProjectTaskStatusMethod = new ProjectTaskStatusMethodData();
         public Hashtable Task_Enterprise_Extra_Fields = new Hashtable();
         public BoardColumnList BoardColumns = new BoardColumnList();
         public List<Sprint> Sprints = new List<Sprint>();
-        public Dictionary<string, ViewData> Views = new Dictionary<string, ViewData>();
-        public ViewData ActiveViewData;
         public Hashtable SubProjects = new Hashtable();
         public Dictionary<string, Resource> AllResourcesMerged = new Dictionary<string, Resource>();
-        public Dictionary<string, byte[]> Items = new Dictionary<string, byte[]>();
         public bool UseAlertPreviousResult;
         public bool projectTaskNameChanged;
         public bool IsFromHPP;
@@ -45,9 +41,23 @@ namespace ValdeTra.Mpp
         public MPPFile()
         {
             RestrictionManager = new ProjectRestrictionManager(this);
+            InitViews();
+            InitRecords();
         }
 
+        /// <summary>Sets up the file's views (MPPFile.Views.cs).</summary>
+        partial void InitViews();
+
+        /// <summary>Sets up the file's document entries and record templates (MPPFile.Records.cs).</summary>
+        partial void InitRecords();
+
         public int ChildTaskCount { get { throw new NotImplementedException(); } }
+
+        /// <summary>
+        /// Creates a task under parent (under the project summary task when parent is null) and
+        /// registers it with the file.
+        /// </summary>
+        public Task AddTask(Task parent = null) { throw new NotImplementedException(); }
         public int TaskID { get { throw new NotImplementedException(); } }
         public int TaskUniqueID { get { throw new NotImplementedException(); } }
 
@@ -58,11 +68,6 @@ namespace ValdeTra.Mpp
         public bool CheckForCicles(Task task, Task predecessor) { throw new NotImplementedException(); }
         public MPPPredecessorExceptionType GetTaskCircularLinkingType(Task task, Task predecessor) { throw new NotImplementedException(); }
         public bool CheckForDuplicatePredecessors(MPPRelationList oldList, MPPRelationList newList, string text) { throw new NotImplementedException(); }
-        public bool IsFieldCorrect(ClassType classType, int field, string value) { throw new NotImplementedException(); }
-        public static bool IsFieldEditable(ClassType classType, int field, Task task, ScreenTypes screen, bool fromGrid) { throw new NotImplementedException(); }
-        public static string RtfToText(string rtf) { throw new NotImplementedException(); }
-        public byte[] GetDocumentEntry(int block, string entryName, string docName) { throw new NotImplementedException(); }
-        public void SetDocumentEntry(int block, string entryName, string docName, byte[] data, byte[] newData) { throw new NotImplementedException(); }
 
         public class ProjectHeaderData
         {
@@ -83,11 +88,11 @@ namespace ValdeTra.Mpp
         /// </summary>
         public class EditOptions
         {
-            public int TimeUnits_Minutes = 1;
-            public int TimeUnits_Hours = 1;
-            public int TimeUnits_Days = 1;
-            public int TimeUnits_Weeks = 1;
-            public int TimeUnits_Months = 1;
+            public int TimeUnits_Minutes = 2;
+            public int TimeUnits_Hours = 2;
+            public int TimeUnits_Days = 2;
+            public int TimeUnits_Weeks = 2;
+            public int TimeUnits_Months = 2;
         }
 
         public class OptionsViewDateData
@@ -105,11 +110,6 @@ namespace ValdeTra.Mpp
         {
             public bool Enabled;
             public int RiskFieldId;
-        }
-
-        public class OutlineCodes
-        {
-            public object GetDefByValue(int field, string value) { throw new NotImplementedException(); }
         }
 
         public class ProjectTaskStatusMethodData

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ValdeTra.src.mpp.Agile;
+using ValdeTra.src.schedule.PDM;
 using ValdeTra.support.RestrictProjectEditing;
 using ValdeTra.support.UserActivity;
 using ValdeTra.Support.Collections;
@@ -30,8 +32,8 @@ namespace ValdeTra.Mpp
         public RiskManagementData RiskManagement = new RiskManagementData();
         public ProjectTaskStatusMethodData ProjectTaskStatusMethod = new ProjectTaskStatusMethodData();
         public Hashtable Task_Enterprise_Extra_Fields = new Hashtable();
-        public BoardColumnList BoardColumns = new BoardColumnList();
-        public List<Sprint> Sprints = new List<Sprint>();
+        public BoardColumnList BoardColumns = BoardColumnList.CreateDefault();
+        public List<Sprint> Sprints = Sprint.CreateDefaults();
         public Hashtable SubProjects = new Hashtable();
         public Dictionary<string, Resource> AllResourcesMerged = new Dictionary<string, Resource>();
         public bool UseAlertPreviousResult;
@@ -41,6 +43,14 @@ namespace ValdeTra.Mpp
         public MPPFile()
         {
             RestrictionManager = new ProjectRestrictionManager(this);
+            ProjectHeader.StartDate = ProjectHeader.FinishDate = DateTime.Today + DateTimeSettings.DefaultStartTimeAsDate.TimeOfDay;
+            BaseCalendars.Add(new MPXCalendar("Standard"));
+            // The project summary task: UniqueID 0, ID 0, outline level 0, outline number "0".
+            Task project = new Task(this);
+            project.OutlineLevel = 0;
+            project.m_Summary.Bool = true;
+            project.m_Start.Date = project.m_Finish.Date = ProjectHeader.StartDate;
+            AllTasks.Add(project);
             InitViews();
             InitRecords();
         }
@@ -51,23 +61,149 @@ namespace ValdeTra.Mpp
         /// <summary>Sets up the file's document entries and record templates (MPPFile.Records.cs).</summary>
         partial void InitRecords();
 
-        public int ChildTaskCount { get { throw new NotImplementedException(); } }
+        /// <summary>
+        /// The number of top-level tasks.
+        /// </summary>
+        public int ChildTaskCount { get { return AllTasks.Count > 0 ? AllTasks[0].ChildTaskCount : 0; } }
 
         /// <summary>
         /// Creates a task under parent (under the project summary task when parent is null) and
-        /// registers it with the file.
+        /// registers it with the file: in row order after the parent's last subtask, with the IDs
+        /// of the rows renumbered. A new task is auto-scheduled, fixed units, as soon as possible,
+        /// "1 day?" long and starts at the project start; its parent becomes a summary.
         /// </summary>
-        public Task AddTask(Task parent = null) { throw new NotImplementedException(); }
-        public int TaskID { get { throw new NotImplementedException(); } }
-        public int TaskUniqueID { get { throw new NotImplementedException(); } }
+        public Task AddTask(Task parent = null)
+        {
+            Task project = AllTasks[0];
+            Task summary = parent ?? project;
+            Task task = new Task(this, summary);
+            task.generateWBS(summary == project ? null : summary);
+            List<Task> subtasks = summary.GetAllChildrenPDM();
+            int row = AllTasks.IndexOf(subtasks.Count > 0 ? subtasks[subtasks.Count - 1] : summary) + 1;
+            AllTasks.Insert(row, task);
+            summary.ChildTasks.Add(task);
+            summary.SetSummary();
+            if (AutoTaskID)
+            {
+                for (int i = row; i < AllTasks.Count; i++)
+                {
+                    AllTasks[i].ID = i;
+                }
+            }
 
-        public Task getTaskByUniqueID(int uniqueId) { throw new NotImplementedException(); }
-        public void UpdateWBSCode() { throw new NotImplementedException(); }
-        public MPXCalendar GetProjectCalendar() { throw new NotImplementedException(); }
-        public void CalculateProject() { throw new NotImplementedException(); }
-        public bool CheckForCicles(Task task, Task predecessor) { throw new NotImplementedException(); }
-        public MPPPredecessorExceptionType GetTaskCircularLinkingType(Task task, Task predecessor) { throw new NotImplementedException(); }
-        public bool CheckForDuplicatePredecessors(MPPRelationList oldList, MPPRelationList newList, string text) { throw new NotImplementedException(); }
+            task.m_Duration = new MPPDuration(this, TimeSpan.FromHours(8)) { Estimated = true };
+            task.m_Estimated.Bool = true;
+            task.m_Start.Date = task.m_EarlyStart.Date = GetProjectCalendar().getStart(ProjectHeader.StartDate);
+            task.m_Finish.Date = task.m_EarlyFinish.Date = task.GetDateStartingFrom(task.m_Start.Date, task.m_Duration.Span());
+            return task;
+        }
+
+        /// <summary>
+        /// The ID the next task takes: IDs are row numbers.
+        /// </summary>
+        public int TaskID { get { return AllTasks.Count; } }
+
+        /// <summary>
+        /// The UniqueID the next task takes: one more than the highest so far.
+        /// </summary>
+        public int TaskUniqueID { get { return AllTasks.Count > 0 ? AllTasks.Max(t => t.UniqueID) + 1 : 0; } }
+
+        public Task getTaskByUniqueID(int uniqueId)
+        {
+            return AllTasks.FirstOrDefault(t => t.UniqueID == uniqueId);
+        }
+
+        /// <summary>
+        /// Numbers the outline and computes the WBS codes again after the outline changed.
+        /// </summary>
+        public void UpdateWBSCode()
+        {
+            UpdateWBSCode(AllTasks[0]);
+        }
+
+        private void UpdateWBSCode(Task summary)
+        {
+            // The generators number a task as the next subtask of its summary, so the subtasks
+            // are put back one by one.
+            List<Task> subtasks = summary.ChildTasks.ToList();
+            summary.ChildTasks.Clear();
+            foreach (Task task in subtasks)
+            {
+                task.generateOutlineNumber(this, summary);
+                task.generateWBS(summary == AllTasks[0] ? null : summary);
+                summary.ChildTasks.Add(task);
+                UpdateWBSCode(task);
+            }
+        }
+
+        public MPXCalendar GetProjectCalendar()
+        {
+            return BaseCalendars[0];
+        }
+
+        public void CalculateProject()
+        {
+            PDM.CalculateProject(this, true);
+        }
+
+        /// <summary>
+        /// Whether predecessor as a predecessor of task would close a circle. A link binds the
+        /// subtasks of both ends, and the links of a summary bind its subtasks, so the circle
+        /// closes when task and predecessor share a subtask or the work that follows task reaches
+        /// predecessor or one of its subtasks.
+        /// </summary>
+        public bool CheckForCicles(Task task, Task predecessor)
+        {
+            HashSet<Task> before = WithSubtasks(predecessor);
+            HashSet<Task> seen = WithSubtasks(task);
+            Queue<Task> after = new Queue<Task>(seen);
+            while (after.Count > 0)
+            {
+                Task next = after.Dequeue();
+                if (before.Contains(next))
+                {
+                    return true;
+                }
+                for (Task owner = next; owner != null; owner = owner.ParentTask)
+                {
+                    foreach (MPPRelation relation in owner.Successors)
+                    {
+                        foreach (Task successor in WithSubtasks(relation.RelTask).Where(seen.Add))
+                        {
+                            after.Enqueue(successor);
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Why predecessor cannot be a predecessor of task: one holds the other as a subtask, or
+        /// the link closes a circle; NONE_ERROR when it can.
+        /// </summary>
+        public MPPPredecessorExceptionType GetTaskCircularLinkingType(Task task, Task predecessor)
+        {
+            if (WithSubtasks(task).Overlaps(WithSubtasks(predecessor)))
+            {
+                return MPPPredecessorExceptionType.SUMMARY_TO_SUBTASK_DEPENDENCY;
+            }
+            return CheckForCicles(task, predecessor) ? MPPPredecessorExceptionType.CIRCULAR_DEPENDENCY : MPPPredecessorExceptionType.NONE_ERROR;
+        }
+
+        private static HashSet<Task> WithSubtasks(Task task)
+        {
+            return new HashSet<Task>(task.GetAllChildrenPDM()) { task };
+        }
+
+        /// <summary>
+        /// Whether the text names a task more than once: the new list, read from it, links each
+        /// task once.
+        /// </summary>
+        public bool CheckForDuplicatePredecessors(MPPRelationList oldList, MPPRelationList newList, string text)
+        {
+            return (text ?? "").Split(',').Count(item => item.Trim().Length > 0) > newList.Count;
+        }
 
         public class ProjectHeaderData
         {

@@ -603,7 +603,7 @@ namespace ValdeTra.Mpp {
                                     this.HyperlinkHref = string.Empty;
                                 }
                                 if (this.HyperlinkSubAddress != string.Empty) {
-                                    this.HyperlinkHref = "#" + this.HyperlinkSubAddress;
+                                    this.HyperlinkHref = this.HyperlinkHref + "#" + this.HyperlinkSubAddress;
                                 }
                             }
                         }

@@ -148,8 +148,8 @@ namespace ValdeTra.Mpp
         internal bool _IsUnassigned;
         internal DateTime splitStart;
         internal DateTime splitFinish;
-        internal Sprint m_Sprint;
-        internal BoardColumn m_BoardStatus;
+        internal Sprint m_Sprint = new Sprint();
+        internal BoardColumn m_BoardStatus = new BoardColumn();
 
         /// <summary>
         /// The values of the fields that no code reads by name (Text1-30, Number1-20, Cost1-10,
@@ -306,6 +306,14 @@ namespace ValdeTra.Mpp
         internal MPPDate GetDate(int field)
         {
             return GetFieldValue(m_FieldValues, field, () => new MPPDate(m_parentfile, DateTime.MinValue));
+        }
+
+        /// <summary>
+        /// The flag field stored by id, or No when it was never set.
+        /// </summary>
+        internal MPPBool GetFlag(int field)
+        {
+            return GetFieldValue(m_FieldValues, field, () => new MPPBool(m_parentfile, false));
         }
 
         private static T GetFieldValue<T>(Dictionary<int, object> values, int field, Func<T> empty) where T : class

@@ -7,7 +7,63 @@ namespace ValdeTra.Mpp
     /// </summary>
     public partial class Task : ValdeTra.Support.Collections.ICloneable, IDisposable
     {
-        public DateTime EarliestStart { get { throw new NotImplementedException(); } }
-        public void SetMetrics(bool a, bool b) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Midnight of the project start of the task's file: the zero of the metric days. A task
+        /// that starts earlier (a manual one) gets negative metrics.
+        /// </summary>
+        public DateTime EarliestStart
+        {
+            get { return m_parentfile == null ? DateTime.MinValue : m_parentfile.ProjectHeader.StartDate.Date; }
+        }
+
+        /// <summary>
+        /// Fills Metrics with the task's dates as days from EarliestStart, NaN where a date is
+        /// unset. With updateCompleteThrough, CompleteThrough is first taken again from the
+        /// start, duration and percent complete; with withChildren, all subtasks follow.
+        /// </summary>
+        public void SetMetrics(bool withChildren, bool updateCompleteThrough)
+        {
+            if (updateCompleteThrough)
+            {
+                m_CompleteThrough = GetCompleteThrough();
+            }
+            DateTime earliest = EarliestStart;
+            Metrics.Start = MetricDays(m_Start, earliest);
+            Metrics.Finish = MetricDays(m_Finish, earliest);
+            Metrics.BaselineStart = MetricDays(m_BaselineStart, earliest);
+            Metrics.BaselineFinish = MetricDays(m_BaselineFinish, earliest);
+            Metrics.Deadline = MetricDays(m_Deadline, earliest);
+            Metrics.CompleteThrough = m_CompleteThrough == DateTime.MinValue ? double.NaN : (m_CompleteThrough - earliest).TotalDays;
+            if (withChildren)
+            {
+                foreach (Task child in m_children)
+                {
+                    child.SetMetrics(true, updateCompleteThrough);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The date up to which the task is done: the start plus the percent complete of the
+        /// duration, on the task's calendar. MinValue when nothing is done or there is no start.
+        /// </summary>
+        private DateTime GetCompleteThrough()
+        {
+            if (m_PercentComplete == null || m_PercentComplete.Percent <= 0 || m_Start == null || m_Start.Date == DateTime.MinValue)
+            {
+                return DateTime.MinValue;
+            }
+            long done = (long)(m_Duration.Span().Ticks * m_PercentComplete.Percent / 100);
+            return GetDateStartingFrom(m_Start.Date, TimeSpan.FromTicks(done));
+        }
+
+        private static double MetricDays(MPPDate date, DateTime earliest)
+        {
+            if (date == null || date.Date == DateTime.MinValue)
+            {
+                return double.NaN;
+            }
+            return (date.Date - earliest).TotalDays;
+        }
     }
 }

@@ -2,6 +2,7 @@ namespace ValdeTra.Mpp
 {
     /// <summary>
     /// The constraint type of a task.
+    /// Its text is the display name of the value, e.g. "Start No Earlier Than".
     /// </summary>
     public class MPPConstraintType : MPPField
     {
@@ -14,7 +15,12 @@ namespace ValdeTra.Mpp
 
         public MPPConstraintType(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            Type = ParseWord<ConstraintTypeEnum>("kConstraint_", value);
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return lang.ValueForKey("kConstraint_" + Type);
         }
     }
 }

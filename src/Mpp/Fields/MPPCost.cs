@@ -1,7 +1,7 @@
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// A cost field.
+    /// A cost field. Its text is the invariant amount, e.g. "1200.5".
     /// </summary>
     public class MPPCost : MPPField
     {
@@ -14,7 +14,12 @@ namespace ValdeTra.Mpp
 
         public MPPCost(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            Cost = ParseNumber(value);
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return NumberText(Cost);
         }
 
         public static MPPCost operator -(MPPCost a, MPPCost b)

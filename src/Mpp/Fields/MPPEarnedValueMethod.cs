@@ -1,7 +1,7 @@
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// The earned-value method of a task.
+    /// The earned-value method of a task. Its text is the display name, e.g. "Physical % Complete".
     /// </summary>
     public class MPPEarnedValueMethod : MPPField
     {
@@ -9,7 +9,12 @@ namespace ValdeTra.Mpp
 
         public MPPEarnedValueMethod(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            EarnedValueMethod = ParseWord<MPPEarnedValueMethodEnum>("kEarnedValue_", value);
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return lang.ValueForKey("kEarnedValue_" + EarnedValueMethod);
         }
     }
 }

@@ -1,7 +1,7 @@
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// A number field.
+    /// A number field. Its text is the invariant number, e.g. "-2.5".
     /// </summary>
     public class MPPNumber : MPPField
     {
@@ -14,7 +14,12 @@ namespace ValdeTra.Mpp
 
         public MPPNumber(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            Number = ParseNumber(value);
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return NumberText(Number);
         }
     }
 }

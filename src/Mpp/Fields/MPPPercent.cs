@@ -1,7 +1,7 @@
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// A percent field, 0 to 100 when in range.
+    /// A percent field, 0 to 100 when in range. Its text is e.g. "50%"; "50" reads too.
     /// </summary>
     public class MPPPercent : MPPField
     {
@@ -16,7 +16,13 @@ namespace ValdeTra.Mpp
 
         public MPPPercent(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            Percent = ParseNumber(value?.Trim().TrimEnd('%'));
+            inrange = Percent >= 0 && Percent <= 100;
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return NumberText(Percent) + "%";
         }
 
         public bool IsCompleted

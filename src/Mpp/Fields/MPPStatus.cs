@@ -1,7 +1,7 @@
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// The status of a task against the status date.
+    /// The status of a task against the status date. Its text is the display name, e.g. "Late".
     /// </summary>
     public class MPPStatus : MPPField
     {
@@ -10,6 +10,11 @@ namespace ValdeTra.Mpp
         public MPPStatus(MPPFile file) : base(file)
         {
             StatusType = MPPStatusEnum.FUTURE_TASK;
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return lang.ValueForKey("kStatus_" + StatusType);
         }
     }
 }

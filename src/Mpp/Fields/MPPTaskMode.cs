@@ -2,6 +2,7 @@ namespace ValdeTra.Mpp
 {
     /// <summary>
     /// Whether a task is scheduled automatically or by hand.
+    /// Its text is the display name of the value, e.g. "Manually Scheduled".
     /// </summary>
     public class MPPTaskMode : MPPField
     {
@@ -14,7 +15,12 @@ namespace ValdeTra.Mpp
 
         public MPPTaskMode(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            TaskMode = ParseWord<MPPTaskModeEnum>("kTaskMode_", value);
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return lang.ValueForKey("kTaskMode_" + TaskMode);
         }
     }
 }

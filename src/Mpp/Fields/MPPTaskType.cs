@@ -2,6 +2,7 @@ namespace ValdeTra.Mpp
 {
     /// <summary>
     /// The task type: fixed units, fixed duration or fixed work.
+    /// Its text is the display name of the value, e.g. "Fixed Duration".
     /// </summary>
     public class MPPTaskType : MPPField
     {
@@ -14,7 +15,12 @@ namespace ValdeTra.Mpp
 
         public MPPTaskType(MPPFile file, string value) : base(file)
         {
-            throw new System.NotImplementedException();
+            TaskType = ParseWord<MPPTaskTypeEnum>("kTaskType_", value);
+        }
+
+        internal override string ToText(Lang lang)
+        {
+            return lang.ValueForKey("kTaskType_" + TaskType);
         }
     }
 }

@@ -3,8 +3,9 @@ using System;
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// A work value: MppValue in tenths of a minute, Work in the units of Type. A material
-    /// resource's work is a quantity labelled ResourceMaterialLabel.
+    /// A work value: MppValue in tenths of a minute, Work in the units of Type. Its text reads
+    /// like a duration's ("16h", "2 days"); a bare number is hours. A material resource's work
+    /// is a quantity labelled ResourceMaterialLabel ("5 kg").
     /// </summary>
     public class MPPWork : MPPField
     {
@@ -15,17 +16,27 @@ namespace ValdeTra.Mpp
 
         public MPPWork(MPPFile file, string value) : base(file)
         {
-            throw new NotImplementedException();
+            TimeUnitsEnum type = TimeUnitsEnum.HOURS;
+            decimal work;
+            bool estimated;
+            correct = MPPDuration.TryParse(file, value, ref type, out work, out estimated);
+            Type = type;
+            Work = work;
+            MppValue = MPPDuration.FromUnits(work, type);
         }
 
-        public MPPWork(MPPFile file, TimeSpan span) : base(file)
+        /// <summary>
+        /// A span of work, shown in hours.
+        /// </summary>
+        public MPPWork(MPPFile file, TimeSpan span) : this(file, span.TotalMinutes * 10, 0M, TimeUnitsEnum.HOURS)
         {
-            throw new NotImplementedException();
+            ChangeUnits(Type);
         }
 
-        public MPPWork(MPPFile file, MPPWork other) : base(file)
+        public MPPWork(MPPFile file, MPPWork other) : this(file, other.MppValue, other.Work, other.Type)
         {
-            throw new NotImplementedException();
+            ResourceMaterialLabel = other.ResourceMaterialLabel;
+            correct = other.correct;
         }
 
         public MPPWork(MPPFile file, double mppValue, decimal work, TimeUnitsEnum type) : base(file)
@@ -37,22 +48,32 @@ namespace ValdeTra.Mpp
 
         public TimeSpan Span()
         {
-            throw new NotImplementedException();
+            return TimeSpan.FromMinutes(MppValue / 10);
         }
 
+        /// <summary>
+        /// Shows the same amount in units.
+        /// </summary>
         public void ChangeUnits(TimeUnitsEnum units)
         {
-            throw new NotImplementedException();
+            Type = units;
+            Work = MPPDuration.ToUnits(MppValue, units);
         }
 
-        public override string ToString()
+        internal override string ToText(Lang lang)
         {
-            throw new NotImplementedException();
+            if (!string.IsNullOrEmpty(ResourceMaterialLabel))
+            {
+                return NumberText(Work) + " " + ResourceMaterialLabel;
+            }
+            return MPPDuration.Text(m_file, lang, Work, Type);
         }
 
         public static MPPWork operator +(MPPWork a, MPPWork b)
         {
-            throw new NotImplementedException();
+            MPPWork sum = new MPPWork(a.m_file, a.MppValue + b.MppValue, 0M, a.Type) { ResourceMaterialLabel = a.ResourceMaterialLabel };
+            sum.ChangeUnits(a.Type);
+            return sum;
         }
     }
 }

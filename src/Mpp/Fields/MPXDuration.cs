@@ -1,5 +1,3 @@
-using System;
-
 namespace ValdeTra.Mpp
 {
     /// <summary>
@@ -14,9 +12,13 @@ namespace ValdeTra.Mpp
             Duration = minutes;
         }
 
+        /// <summary>
+        /// The length in unit (a day is 8 h, a week 5 days, a month 20 days).
+        /// </summary>
         public double getDuration(MPPTimeUnit unit)
         {
-            throw new NotImplementedException();
+            // MPPTimeUnit lists the working units in TimeUnitsEnum's order.
+            return Duration * 10 / MPPDuration.TenthsPerUnit[(int)unit];
         }
     }
 }

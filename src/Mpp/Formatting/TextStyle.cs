@@ -1,10 +1,10 @@
 namespace ValdeTra.Mpp.Formatting
 {
     /// <summary>
-    /// The text shown at one position of a Gantt bar: the field it shows.
+    /// The text shown at one position of a Gantt bar: the field it shows (-1: none).
     /// </summary>
     public class TextStyle
     {
-        public int Field { get; set; }
+        public int Field { get; set; } = -1;
     }
 }

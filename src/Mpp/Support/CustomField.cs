@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ValdeTra.Mpp
 {
     /// <summary>
@@ -19,9 +21,19 @@ namespace ValdeTra.Mpp
 
         public FieldType Type { get; set; }
 
+        /// <summary>
+        /// The values a text field is limited to; empty leaves it free.
+        /// </summary>
+        public List<string> Lookup { get; } = new List<string>();
+
+        /// <summary>
+        /// Whether the field takes the value: a text must be one of the lookup values when there
+        /// are any. Typed values have checked their own range already.
+        /// </summary>
         public bool InRange(object value)
         {
-            throw new System.NotImplementedException();
+            string text = value as string;
+            return text == null || Lookup.Count == 0 || Lookup.Contains(text);
         }
     }
 }

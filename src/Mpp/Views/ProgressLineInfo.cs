@@ -10,6 +10,10 @@ namespace ValdeTra.Mpp
     {
         private readonly Task m_Task;
 
+        /// <summary>
+        /// The start point of the task's bar at the vertical middle of its row, as
+        /// Task.GetTaskStartPoint gives it; the progress line points are counted from it.
+        /// </summary>
         public MPPPoint Middle;
 
         public ProgressLineInfo(Task task)
@@ -19,22 +23,22 @@ namespace ValdeTra.Mpp
 
         public MPPDate Start(ViewData.ProgressLineRelation relation)
         {
-            throw new NotImplementedException();
+            return relation == ViewData.ProgressLineRelation.Baseline ? m_Task.BaselineStart : m_Task.Start;
         }
 
         public MPPDuration Duration(ViewData.ProgressLineRelation relation)
         {
-            throw new NotImplementedException();
+            return relation == ViewData.ProgressLineRelation.Baseline ? m_Task.BaselineDuration : m_Task.Duration;
         }
 
         public double MetricStart(ViewData.ProgressLineRelation relation)
         {
-            throw new NotImplementedException();
+            return relation == ViewData.ProgressLineRelation.Baseline ? m_Task.Metrics.BaselineStart : m_Task.Metrics.Start;
         }
 
         public double MetricFinish(ViewData.ProgressLineRelation relation)
         {
-            throw new NotImplementedException();
+            return relation == ViewData.ProgressLineRelation.Baseline ? m_Task.Metrics.BaselineFinish : m_Task.Metrics.Finish;
         }
     }
 }

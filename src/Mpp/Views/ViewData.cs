@@ -13,7 +13,7 @@ namespace ValdeTra.Mpp
         public string Name;
         public ScreenTypes ScreenType;
         public DateTime StartDate;
-        public DateTime FinishDate;
+        public DateTime FinishDate = DateTime.MaxValue;
         public ArrayList BarStyles = new ArrayList();
         public TextStyle[] TextStyles = new TextStyle[5];
         public GanttLayout GLayout = new GanttLayout();
@@ -28,9 +28,31 @@ namespace ValdeTra.Mpp
             ScreenType = screenType;
         }
 
+        /// <summary>
+        /// Gives every summary the non-summary subtasks (at any depth) whose Rollup flag is set,
+        /// as setting the flag does. With recalculate the lists are emptied first, so tasks that
+        /// moved out from under a summary leave its list (as after an outline change).
+        /// </summary>
         public void SetRollupTasks(bool recalculate)
         {
-            throw new NotImplementedException();
+            if (recalculate)
+            {
+                foreach (Task task in mFile.AllTasks)
+                {
+                    task.RollupTasks.Clear();
+                }
+            }
+            foreach (Task task in mFile.AllTasks)
+            {
+                if (task.Summary.Bool || !task.Rollup.Bool) { continue; }
+                for (Task ancestor = task.ParentTask; (ancestor != null) && !ReferenceEquals(ancestor, ancestor.ParentTask); ancestor = ancestor.ParentTask)
+                {
+                    if (!ancestor.RollupTasks.Contains(task))
+                    {
+                        ancestor.RollupTasks.Add(task);
+                    }
+                }
+            }
         }
 
         public class GanttLayout

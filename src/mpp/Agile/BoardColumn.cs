@@ -13,5 +13,10 @@ namespace ValdeTra.src.mpp.Agile
         {
             get { return PercentComplete.HasValue; }
         }
+
+        public override string ToString()
+        {
+            return Title ?? string.Empty;
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ValdeTra.src.support;
 using ValdeTra.support.UserActivity.Activities;
 
 namespace ValdeTra.support.UserActivity
@@ -14,17 +15,26 @@ namespace ValdeTra.support.UserActivity
 
         public void Add(UserActivityEntry entry)
         {
-            throw new System.NotImplementedException();
+            if (Enable)
+            {
+                Entries.Add(entry);
+            }
         }
 
         public void AddSetTaskFieldActivity(int taskUniqueId, int field, string oldValue, string newValue)
         {
-            throw new System.NotImplementedException();
+            Add(new SetTaskFieldActivity(CrossPlatformMethods.GetEmail())
+            {
+                TaskUniqueId = taskUniqueId,
+                Field = field,
+                OldValue = oldValue,
+                NewValue = newValue
+            });
         }
 
         public void AddSplitTaskActivity(int taskUniqueId)
         {
-            throw new System.NotImplementedException();
+            Add(new SplitTaskActivity(CrossPlatformMethods.GetEmail()) { TaskUniqueId = taskUniqueId });
         }
     }
 }

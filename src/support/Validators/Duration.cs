@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+
 namespace ValdeTra.support.Validators
 {
     /// <summary>
@@ -14,9 +17,15 @@ namespace ValdeTra.support.Validators
             TimeUnits = timeUnits;
         }
 
+        /// <summary>
+        /// The number in the current culture (the validators read it so) and its label, singular
+        /// for 1, e.g. "2 weeks"; a number typed without a unit stands alone.
+        /// </summary>
         public override string ToString()
         {
-            throw new System.NotImplementedException();
+            string label = Math.Abs(Value) == 1 ? TimeUnits.Singular : TimeUnits.Plural;
+            string number = Value.ToString(CultureInfo.CurrentCulture);
+            return label == null ? number : number + " " + label;
         }
     }
 }

@@ -1,0 +1,348 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ValdeTra.Mpp;
+using ValdeTra.support.CopyPasteCutDelete;
+using ValdeTra.support.Fill;
+using Xunit;
+
+namespace ValdeTra.Tests
+{
+    public class FieldsTests
+    {
+        // Project start Mon 2027-01-04 08:00; a date typed alone takes 08:00, or 17:00 for a finish.
+        private static MPPFile NewFile()
+        {
+            MPPFile file = new MPPFile();
+            file.ProjectHeader.StartDate = new DateTime(2027, 1, 4, 8, 0, 0);
+            return file;
+        }
+
+        private static Task AddTask(MPPFile file, string name)
+        {
+            Task task = file.AddTask(null);
+            task.SetField(14, name);
+            return task;
+        }
+
+        // Text1, Number1, Cost1, Duration1, Flag1, Date1 ("NA" clears it), Finish1, Outline Code1,
+        // then the cost, duration, finish and work of baseline 1.
+        [Theory]
+        [InlineData(51, "Alpha", "Alpha")]
+        [InlineData(87, "12.5", "12.5")]
+        [InlineData(106, "99.5", "99.5")]
+        [InlineData(103, "3d", "3 days")]
+        [InlineData(72, "yes", "Yes")]
+        [InlineData(265, "2027-01-06", "2027-01-06 08:00")]
+        [InlineData(265, "NA", "NA")]
+        [InlineData(53, "2027-01-06", "2027-01-06 17:00")]
+        [InlineData(416, "A.1", "A.1")]
+        [InlineData(484, "120", "120")]
+        [InlineData(487, "2d", "2 days")]
+        [InlineData(483, "2027-01-08", "2027-01-08 17:00")]
+        [InlineData(485, "16h", "16 hours")]
+        public void CustomAndBaselineFields_ReadBackAsText(int field, string text, string expected)
+        {
+            Task task = AddTask(NewFile(), "A");
+
+            Assert.True(task.SetField(field, text));
+
+            Assert.Equal(expected, task.GetTaskFieldText(field, 0, task.ParentFile.Lang));
+        }
+
+        [Fact]
+        public void NumberedFields_ReachTheirTaskProperties()
+        {
+            Task task = AddTask(NewFile(), "A");
+
+            task.SetField(72, "Yes");
+            task.SetField(53, "2027-01-06");
+            // The estimated baseline fields are the baselines' own: 1302 Baseline1 Start, 1300 Baseline Finish.
+            task.SetField(1302, "2027-01-05");
+            task.SetField(1300, "2027-01-08");
+
+            Assert.True(task.Flag1.Bool);
+            Assert.Equal(new DateTime(2027, 1, 6, 17, 0, 0), task.Finish1.Date);
+            Assert.Equal(new DateTime(2027, 1, 5, 8, 0, 0), task.Baseline1Start.Date);
+            Assert.Equal(new DateTime(2027, 1, 8, 17, 0, 0), task.BaselineFinish.Date);
+        }
+
+        [Fact]
+        public void EnterpriseCustomField_TakesTypedValuesAndItsLookupOnly()
+        {
+            MPPFile file = NewFile();
+            int number = MPPFields.FirstECF, text = MPPFields.FirstECF + 1;
+            file.Task_Enterprise_Extra_Fields[number] = new CustomField { Type = CustomField.FieldType.Number };
+            CustomField color = new CustomField { Type = CustomField.FieldType.Text };
+            color.Lookup.AddRange(new[] { "Red", "Green" });
+            file.Task_Enterprise_Extra_Fields[text] = color;
+            Task task = AddTask(file, "A");
+
+            task.SetField(number, "42");
+            task.SetField(text, "Blue");
+            Assert.Equal("", task.GetTaskFieldText(text, 0, file.Lang));
+            task.SetField(text, "Green");
+
+            Assert.Equal(42M, ((MPPNumber)task.ECF[number]).Number);
+            Assert.Equal("42", task.GetTaskFieldText(number, 0, file.Lang));
+            Assert.Equal("Green", task.GetTaskFieldText(text, 0, file.Lang));
+        }
+
+        [Fact]
+        public void OutlineCode_OnTheRiskField_TakesOnlyDefinedValues()
+        {
+            MPPFile file = NewFile();
+            file.RiskManagement.Enabled = true;
+            file.RiskManagement.RiskFieldId = 416;
+            file.Outline_Code.Values[0xB400000 | 416] = new List<string> { "High", "Low" };
+            Task task = AddTask(file, "A");
+
+            Assert.False(task.SetField(416, "Medium"));
+            Assert.Equal("", task.GetTaskFieldText(416, 0, file.Lang));
+            Assert.True(task.SetField(416, "High"));
+            Assert.Equal("High", task.GetTaskFieldText(416, 0, file.Lang));
+        }
+
+        [Fact]
+        public void Hyperlink_AddressSubAddressAndText()
+        {
+            Task task = AddTask(NewFile(), "A");
+
+            task.SetField(218, "http://a.com");
+            Assert.Equal("http://a.com", task.Hyperlink);
+            task.SetField(219, "Top");
+            Assert.Equal("http://a.com#Top", task.HyperlinkHref);
+            task.SetField(217, "Home");
+            Assert.Equal("Home", task.GetTaskFieldText(217, 0, task.ParentFile.Lang));
+            Assert.Equal("http://a.com", task.GetTaskFieldText(218, 0, task.ParentFile.Lang));
+            Assert.Equal("Top", task.GetTaskFieldText(219, 0, task.ParentFile.Lang));
+
+            task.SetField(218, "");
+            Assert.Equal("", task.Hyperlink + task.HyperlinkHref + task.HyperlinkSubAddress);
+        }
+
+        [Theory]
+        [InlineData("{\\rtf1\\ansi Hello}", "{\\rtf1\\ansi Hello}", "Hello")]
+        [InlineData("Plain", "{\\rtf1\\ansi Plain}", "Plain")]
+        public void Notes_KeptAsRtfAndPlainText(string text, string rtf, string plain)
+        {
+            Task task = AddTask(NewFile(), "A");
+
+            task.SetField(94, text);
+
+            Assert.Equal(rtf, task.Notes);
+            Assert.Equal(plain, task.NotesText);
+            Assert.Equal(plain, task.GetTaskFieldText(94, 0, task.ParentFile.Lang));
+        }
+
+        // One day of Bob at 10 an hour costs 80; the total cost keeps it and moves the fixed cost.
+        [Fact]
+        public void FixedAndTotalCost()
+        {
+            MPPFile file = NewFile();
+            file.AllResourcesMerged["Bob"] = new Resource { ParentFile = file, Name = "Bob", UniqueID = 1, StandardRate = 10M };
+            Task task = AddTask(file, "A");
+            task.SetField(29, "1d");
+            task.SetField(49, "Bob");
+
+            task.SetField(8, "100");
+            Assert.Equal(180M, task.Cost.Cost);
+            task.SetField(5, "300");
+
+            Assert.Equal(220M, task.FixedCost.Cost);
+            Assert.Equal(300M, task.Cost.Cost);
+        }
+
+        [Fact]
+        public void Agile_FlagSprintAndBoardStatus()
+        {
+            MPPFile file = NewFile();
+            Task task = AddTask(file, "A");
+            Task other = AddTask(file, "B");
+
+            task.SetField(1408, "Yes");
+            task.SetField(1409, "Sprint 2");
+            task.SetField(1407, "Done");
+            other.SetField(32, "100");
+
+            Assert.True(task.Agile.Bool);
+            Assert.Equal(2, task.Sprint.UniqueId);
+            Assert.Equal(4, task.BoardStatus.UniqueId);
+            Assert.Equal(100M, task.PercentComplete.Percent);
+            Assert.Equal("Done", other.GetTaskFieldText(1407, 0, file.Lang));
+        }
+
+        // Duration, Number1, Cost1, Start1, % Complete.
+        [Theory]
+        [InlineData(29, "abc")]
+        [InlineData(87, "x1")]
+        [InlineData(106, "abc")]
+        [InlineData(52, "notadate")]
+        [InlineData(32, "abc")]
+        public void IsFieldCorrect_RefusesTextTheFieldCannotTake(int field, string text)
+        {
+            Task task = AddTask(NewFile(), "A");
+            string before = task.GetTaskFieldText(field, 0, task.ParentFile.Lang);
+
+            Assert.False(task.SetField(field, text));
+            Assert.Equal(before, task.GetTaskFieldText(field, 0, task.ParentFile.Lang));
+        }
+
+        [Fact]
+        public void SubprojectRow_RefusesItsScheduleFields()
+        {
+            Task task = AddTask(NewFile(), "A");
+            task.IsSubproject = true;
+
+            Assert.False(task.SetField(29, "3d"));
+            Assert.True(task.SetField(14, "Sub"));
+            Assert.Equal("Sub", task.Name);
+        }
+
+        [Fact]
+        public void TaskSetFieldAction_TakesTheEditOver()
+        {
+            MPPFile file = NewFile();
+            Task task = AddTask(file, "A");
+            var seen = new List<(Task, int, string)>();
+            file.TaskSetFieldAction = (t, f, v) => seen.Add((t, f, v));
+
+            Assert.False(task.SetField(14, "B"));
+
+            Assert.Equal("A", task.Name);
+            Assert.Equal((task, 14, "B"), seen.Single());
+        }
+
+        [Fact]
+        public void Undo_RestoresEachEditOnce()
+        {
+            MPPFile file = NewFile();
+            Task task = AddTask(file, "A");
+            task.SetField(51, "a");
+            task.SetField(51, "b");
+
+            file.undoManager.Undo();
+            Assert.Equal("a", task.GetTaskFieldText(51, 0, file.Lang));
+            file.undoManager.Undo();
+            Assert.Equal("", task.GetTaskFieldText(51, 0, file.Lang));
+        }
+
+        [Fact]
+        public void EditThatThrows_IsUndone()
+        {
+            MPPFile file = NewFile();
+            AddTask(file, "A");
+            Task b = AddTask(file, "B");
+            Task c = AddTask(file, "C");
+            c.SetField(47, "1");
+
+            // "2" is linked before "3" (C itself) throws.
+            Assert.Throws<MPPPredecessorsException>(() => c.SetField(47, "2,3"));
+
+            Assert.Equal("1", c.GetTaskFieldText(47, 0, file.Lang));
+            Assert.Equal("", b.GetTaskFieldText(48, 0, file.Lang));
+            // The failed edit's own action is gone: the next undo takes back the link to 1.
+            file.undoManager.Undo();
+            Assert.Equal("", c.GetTaskFieldText(47, 0, file.Lang));
+        }
+
+        [Fact]
+        public void CloneTask_CopiesFields_AndGetTaskFieldTypeAnswers()
+        {
+            Task task = AddTask(NewFile(), "A");
+            task.SetField(29, "3d");
+            task.SetField(51, "t");
+            task.SetField(87, "7");
+            task.SetField(482, "2027-01-05");
+            int[] fields = { 14, 29, 35, 36, 51, 87, 482 };
+
+            Task clone = task.CloneTask();
+
+            foreach (int field in fields)
+            {
+                Assert.Equal(task.GetTaskFieldText(field, 0, task.ParentFile.Lang), clone.GetTaskFieldText(field, 0, task.ParentFile.Lang));
+            }
+            Assert.Equal(typeof(string), clone.GetTaskFieldType(51));
+            Assert.Equal(typeof(MPPNumber), clone.GetTaskFieldType(87));
+            Assert.Equal(typeof(MPPDuration), clone.GetTaskFieldType(29));
+            Assert.Equal(typeof(int), clone.GetTaskFieldType(23));
+            Assert.Equal(typeof(object), clone.GetTaskFieldType(54));
+        }
+
+        private static List<Task> TasksWithText1(MPPFile file, params string[] texts)
+        {
+            return texts.Select((text, i) =>
+            {
+                Task task = AddTask(file, "T" + i);
+                task.SetField(51, text);
+                return task;
+            }).ToList();
+        }
+
+        private static string Text1s(IEnumerable<Task> tasks)
+        {
+            return string.Join(",", tasks.Select(t => t.GetTaskFieldText(51, 0, t.ParentFile.Lang)));
+        }
+
+        [Fact]
+        public void FillForSelection_Down_RepeatsTheSources_AndUndoesAsOne()
+        {
+            MPPFile file = NewFile();
+            List<Task> tasks = TasksWithText1(file, "a", "b", "", "", "");
+
+            FillManager.FillForSelection(file.ActiveViewData, tasks.Take(2).ToList<object>(), tasks.Skip(2).ToList<object>(), new List<int> { 51 }, FillType.Down);
+            Assert.Equal("a,b,a,b,a", Text1s(tasks));
+
+            file.undoManager.Undo();
+            Assert.Equal("a,b,,,", Text1s(tasks));
+        }
+
+        [Fact]
+        public void FillForSelection_Up_FillsFromTheBottom()
+        {
+            MPPFile file = NewFile();
+            List<Task> tasks = TasksWithText1(file, "", "", "", "x", "y");
+
+            FillManager.FillForSelection(file.ActiveViewData, tasks.Skip(3).ToList<object>(), tasks.Take(3).ToList<object>(), new List<int> { 51 }, FillType.Up);
+
+            Assert.Equal("y,x,y,x,y", Text1s(tasks));
+        }
+
+        [Fact]
+        public void FillForSelection_RenamesAResourceNameThatExists()
+        {
+            MPPFile file = NewFile();
+            Resource[] resources = new[] { "Ann", "Bob", "Ann (1)" }.Select((name, i) => new Resource { ParentFile = file, Name = name, UniqueID = i + 1 }).ToArray();
+            foreach (Resource resource in resources)
+            {
+                file.AllResourcesMerged[resource.Name] = resource;
+            }
+
+            FillManager.FillForSelection(file.ActiveViewData, new List<object> { resources[0] }, new List<object> { resources[1] }, new List<int> { 1 }, FillType.Down);
+
+            Assert.Equal("Ann (2)", resources[1].Name);
+            Assert.Same(resources[1], file.AllResourcesMerged["Ann (2)"]);
+        }
+
+        private static BitMatrix Matrix(params string[] rows)
+        {
+            BitMatrix matrix = new BitMatrix(rows.Length, rows[0].Length);
+            for (int row = 0; row < rows.Length; row++)
+            {
+                for (int col = 0; col < rows[row].Length; col++)
+                {
+                    matrix[row, col] = rows[row][col] == '1';
+                }
+            }
+            return matrix;
+        }
+
+        [Fact]
+        public void ValidatorBitMatrix_ReturnsColumnsOfAnEvenSelection()
+        {
+            Assert.Equal(new List<int> { 1, 3 }, ValidatorBitMatrix.ValidateAndReturnColumns(Matrix("0000", "0101", "0101")));
+            Assert.Throws<SelectionException>(() => ValidatorBitMatrix.ValidateAndReturnColumns(Matrix("000", "000")));
+            Assert.Throws<SelectionException>(() => ValidatorBitMatrix.ValidateAndReturnColumns(Matrix("110", "010")));
+        }
+    }
+}

@@ -69,18 +69,8 @@ namespace ValdeTra.Mpp
         {
             MPXCalendar calendar = GetCalendar(false, false);
             m_TPDList.Clear();
-            // A summary's work is its subtasks'; its own data would count it twice. The schedule
-            // calculation rolls a summary up after its subtasks, so this brings its leaves' work
-            // and cost up to date with their dates before SetWorkCost sums them.
-            if (IsSummary)
-            {
-                foreach (Task child in m_children.Where(t => !t.IsSummary && !t.IsNull))
-                {
-                    child.SetAssignments();
-                    child.SetWorkCost();
-                }
-            }
-            else
+            // A summary's work is its subtasks'; its own data would count it twice.
+            if (!IsSummary)
             {
                 double peak = !Unassigned ? (double)WorkUnits() : m_Duration.MppValue > 0 ? m_Work.MppValue / m_Duration.MppValue : 0;
                 m_TPDList.Add(NewTPD(calendar, peak));

@@ -19,7 +19,8 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// Whether the text reads as a value of the field's type: a number, cost, work, duration,
-        /// percent, flag or date (empty or "NA" clears a date). Text fields and enterprise custom
+        /// percent, flag or date (empty or "NA" clears a date), or one of the words of constraint
+        /// type, task type, earned-value method or task mode. Text fields and enterprise custom
         /// fields, which check their own values, take any text.
         /// </summary>
         public bool IsFieldCorrect(ClassType classType, int field, string value)
@@ -27,6 +28,20 @@ namespace ValdeTra.Mpp
             if (value == null || (classType == ClassType.TASK && MPPFields.IsECF(field)))
             {
                 return true;
+            }
+            if (classType == ClassType.TASK)
+            {
+                switch (field)
+                {
+                    case 17:
+                        return new MPPConstraintType(this, value).correct;
+                    case 128:
+                        return new MPPTaskType(this, value).correct;
+                    case 1122:
+                        return new MPPEarnedValueMethod(this, value).correct;
+                    case 1280:
+                        return new MPPTaskMode(this, value).correct;
+                }
             }
             switch (classType == ClassType.TASK ? GetFieldType.Task(field) : GetFieldType.Resource(field))
             {
@@ -41,8 +56,7 @@ namespace ValdeTra.Mpp
                 case MPPFieldType.MPPPercent:
                     return new MPPPercent(this, value).correct;
                 case MPPFieldType.MPPBool:
-                    // Some flags are set as "True"/"False", the others as "Yes"/"No".
-                    return bool.TryParse(value, out _) || new MPPBool(this, value).correct;
+                    return new MPPBool(this, value).correct;
                 case MPPFieldType.MPPDate:
                     return value == string.Empty || value.ToUpperInvariant() == "NA" || DateUtil.ParseDate(this, value, out _, false);
             }

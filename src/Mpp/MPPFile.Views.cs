@@ -12,8 +12,7 @@ namespace ValdeTra.Mpp
         public ViewData ActiveViewData;
 
         /// <summary>
-        /// A new file shows one view, the "Gantt Chart", with a plain set of bar styles and the
-        /// resource names right of the bars.
+        /// A new file shows one view, the "Gantt Chart", with a plain set of bar styles.
         /// </summary>
         partial void InitViews()
         {
@@ -25,11 +24,6 @@ namespace ValdeTra.Mpp
             gantt.BarStyles.Add(NewBarStyle("Progress", 3, 3, normal, 35, 119, 0, 2, 0, 0));
             gantt.BarStyles.Add(NewBarStyle("Milestone", 4, 4, (long)StyleFilter.Task_Milestone, 35, 35, 1, 0, 0, 0));
             gantt.BarStyles.Add(NewBarStyle("Summary", 5, 5, (long)StyleFilter.Task_Other, 35, 36, 2, 2, 2, 0));
-            for (int i = 0; i < gantt.TextStyles.Length; i++)
-            {
-                gantt.TextStyles[i] = new TextStyle();
-            }
-            gantt.TextStyles[(int)TextPositions.TEXTPOS_RIGHT].Field = 49;
             Views[gantt.Name] = gantt;
             ActiveViewData = gantt;
         }

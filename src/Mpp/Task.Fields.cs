@@ -220,26 +220,26 @@ namespace ValdeTra.Mpp
         public MPPBool IgnoreResourceCalendar { get { return m_IgnoreResourceCalendar; } set { m_IgnoreResourceCalendar = value; } }
         public MPPBool Agile { get { return m_Agile; } set { m_Agile = value; } }
         public MPPBool Active { get { return m_Active; } set { m_Active = value; } }
-        public MPPBool Flag1 { get { return GetFieldValue(m_FieldValues, 72, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag2 { get { return GetFieldValue(m_FieldValues, 73, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag3 { get { return GetFieldValue(m_FieldValues, 74, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag4 { get { return GetFieldValue(m_FieldValues, 75, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag5 { get { return GetFieldValue(m_FieldValues, 76, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag6 { get { return GetFieldValue(m_FieldValues, 77, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag7 { get { return GetFieldValue(m_FieldValues, 78, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag8 { get { return GetFieldValue(m_FieldValues, 79, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag9 { get { return GetFieldValue(m_FieldValues, 80, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag10 { get { return GetFieldValue(m_FieldValues, 81, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag11 { get { return GetFieldValue(m_FieldValues, 292, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag12 { get { return GetFieldValue(m_FieldValues, 293, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag13 { get { return GetFieldValue(m_FieldValues, 294, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag14 { get { return GetFieldValue(m_FieldValues, 295, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag15 { get { return GetFieldValue(m_FieldValues, 296, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag16 { get { return GetFieldValue(m_FieldValues, 297, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag17 { get { return GetFieldValue(m_FieldValues, 298, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag18 { get { return GetFieldValue(m_FieldValues, 299, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag19 { get { return GetFieldValue(m_FieldValues, 300, () => new MPPBool(m_parentfile, false)); } }
-        public MPPBool Flag20 { get { return GetFieldValue(m_FieldValues, 301, () => new MPPBool(m_parentfile, false)); } }
+        public MPPBool Flag1 { get { return GetFlag(72); } }
+        public MPPBool Flag2 { get { return GetFlag(73); } }
+        public MPPBool Flag3 { get { return GetFlag(74); } }
+        public MPPBool Flag4 { get { return GetFlag(75); } }
+        public MPPBool Flag5 { get { return GetFlag(76); } }
+        public MPPBool Flag6 { get { return GetFlag(77); } }
+        public MPPBool Flag7 { get { return GetFlag(78); } }
+        public MPPBool Flag8 { get { return GetFlag(79); } }
+        public MPPBool Flag9 { get { return GetFlag(80); } }
+        public MPPBool Flag10 { get { return GetFlag(81); } }
+        public MPPBool Flag11 { get { return GetFlag(292); } }
+        public MPPBool Flag12 { get { return GetFlag(293); } }
+        public MPPBool Flag13 { get { return GetFlag(294); } }
+        public MPPBool Flag14 { get { return GetFlag(295); } }
+        public MPPBool Flag15 { get { return GetFlag(296); } }
+        public MPPBool Flag16 { get { return GetFlag(297); } }
+        public MPPBool Flag17 { get { return GetFlag(298); } }
+        public MPPBool Flag18 { get { return GetFlag(299); } }
+        public MPPBool Flag19 { get { return GetFlag(300); } }
+        public MPPBool Flag20 { get { return GetFlag(301); } }
 
         #endregion
 
@@ -390,8 +390,6 @@ namespace ValdeTra.Mpp
         public TaskTPDCollection TPDList { get { return m_TPDList; } }
         public TaskTPDCollection BaselineTPDList { get { return m_Baseline_TPDList; } }
         public MPPTextList ResourceNames { get { return m_ResourceNames; } }
-        public MPPTextList ResourceInitials { get { return m_ResourceInitials; } }
-        public MPPTextList ResourceGroup { get { return m_ResourceGroup; } }
 
         #endregion
 

@@ -28,12 +28,12 @@ namespace ValdeTra.Mpp
                 m_CompleteThrough = GetCompleteThrough();
             }
             DateTime earliest = EarliestStart;
-            Metrics.Start = MetricDays(m_Start, earliest);
-            Metrics.Finish = MetricDays(m_Finish, earliest);
-            Metrics.BaselineStart = MetricDays(m_BaselineStart, earliest);
-            Metrics.BaselineFinish = MetricDays(m_BaselineFinish, earliest);
-            Metrics.Deadline = MetricDays(m_Deadline, earliest);
-            Metrics.CompleteThrough = m_CompleteThrough == DateTime.MinValue ? double.NaN : (m_CompleteThrough - earliest).TotalDays;
+            Metrics.Start = MetricDays(m_Start.Date, earliest);
+            Metrics.Finish = MetricDays(m_Finish.Date, earliest);
+            Metrics.BaselineStart = MetricDays(m_BaselineStart.Date, earliest);
+            Metrics.BaselineFinish = MetricDays(m_BaselineFinish.Date, earliest);
+            Metrics.Deadline = MetricDays(m_Deadline.Date, earliest);
+            Metrics.CompleteThrough = MetricDays(m_CompleteThrough, earliest);
             if (withChildren)
             {
                 foreach (Task child in m_children)
@@ -57,13 +57,9 @@ namespace ValdeTra.Mpp
             return GetDateStartingFrom(m_Start.Date, TimeSpan.FromTicks(done));
         }
 
-        private static double MetricDays(MPPDate date, DateTime earliest)
+        private static double MetricDays(DateTime date, DateTime earliest)
         {
-            if (date == null || date.Date == DateTime.MinValue)
-            {
-                return double.NaN;
-            }
-            return (date.Date - earliest).TotalDays;
+            return date == DateTime.MinValue ? double.NaN : (date - earliest).TotalDays;
         }
     }
 }

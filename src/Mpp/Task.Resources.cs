@@ -150,7 +150,6 @@ namespace ValdeTra.Mpp
             {
                 ParentFile = m_parentfile,
                 UniqueID = id,
-                ID = id,
                 Name = name,
                 Type = new MPPResourceType(isWork ? MPPResourceTypeEnum.WORK : MPPResourceTypeEnum.MATERIAL),
                 MaterialLabel = isWork ? "" : materialLabel ?? "",

@@ -9,7 +9,7 @@ namespace ValdeTra.Mpp
     public partial class Task : ValdeTra.Support.Collections.ICloneable, IDisposable
     {
         // Fields whose SetField reads the text with bool.TryParse, so they print "True"/"False".
-        private static readonly HashSet<int> s_BoolTextFields = new HashSet<int> { 24, 82, 109, 399, 0x7001 };
+        private static readonly HashSet<int> s_BoolTextFields = new HashSet<int> { 24, 82, 109, 399 };
 
         /// <summary>
         /// The value of field as text that SetField reads back for the same field: typed values

@@ -2,37 +2,16 @@ using System;
 using System.Linq;
 using ValdeTra.Mpp;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
-    // Project start Mon 2027-01-04 08:00, Standard calendar (Mon-Fri 08-12, 13-17, 8 h a day).
     public class EditingTests
     {
-        private static DateTime Jan(int day, int hour) { return new DateTime(2027, 1, day, hour, 0, 0); }
-        private static double Days(MPPDuration d) { return d.MppValue / 4800; }
-        private static double Hours(MPPWork w) { return w.MppValue / 600; }
-
-        private static MPPFile NewFile()
-        {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = Jan(4, 8);
-            return file;
-        }
-
-        private static Task Add(MPPFile file, string name, string duration, Task parent = null)
-        {
-            Task task = file.AddTask(parent);
-            task.SetField(14, name);
-            task.SetField(29, duration);
-            return task;
-        }
-
-        private static void AssertDates(Task t, DateTime start, DateTime finish) { Assert.Equal((start, finish), (t.Start.Date, t.Finish.Date)); }
-
         [Fact]
         public void DurationStartAndFinish_MoveTheTask()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             Assert.False(a.SetField(29, "about a week"));
             Assert.Equal(3, Days(a.Duration));
@@ -54,7 +33,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void ManualTask_KeepsDurationTextAndDropsConstraint()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             a.SetField(35, "2027-01-05");
 
@@ -69,7 +48,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void ScheduledStartAndFinish_KeepTheTimeOfDay()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             a.SetField(1283, "2027-01-05");
             AssertDates(a, Jan(5, 8), Jan(7, 17));
@@ -83,10 +62,9 @@ namespace ValdeTra.Tests
         [Theory]
         [InlineData("Must Start On", "2027-01-07", 7, 8, 11, 17)]
         [InlineData("Must Finish On", "2027-01-12 17:00", 8, 8, 12, 17)]
-        [InlineData("Start No Earlier Than", "2027-01-05", 5, 8, 7, 17)]
         public void Constraints_PlaceA3DayTask(string type, string date, int startDay, int startHour, int finishDay, int finishHour)
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             a.SetField(18, date);
             a.SetField(17, type);
@@ -100,7 +78,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void TaskSettings_FollowTheirRules()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task s = Add(file, "S", "1d");
             Task x = Add(file, "X", "1d", s);
 
@@ -129,7 +107,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void LevelingDelayAndDeadline_TheDeadlineDoesNotMoveTheTask()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             // A bare number is in elapsed days: 2 x 24 h after Mon 08:00.
             a.SetField(20, "2");
@@ -143,7 +121,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void Active_GoesDownToSubtasksAndUpToSummaries()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task s = Add(file, "S", "1d");
             Task x = Add(file, "X", "1d", s);
             Task y = Add(file, "Y", "1d", s);
@@ -160,7 +138,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void PercentComplete_SetsActualsAndStop()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "4d");
             a.SetField(32, "50%");
             Assert.Equal(Jan(4, 8), a.ActualStart.Date);
@@ -184,7 +162,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void PercentComplete_OnSummary_IsSpreadInStartOrder()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task s = Add(file, "S", "1d");
             Task x = Add(file, "X", "1d", s);
             Task y = Add(file, "Y", "3d", s);
@@ -202,7 +180,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void ActualStartAndFinish()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "4d");
             a.SetField(41, "2027-01-05");
             Assert.Equal(Jan(5, 8), a.ActualStart.Date);
@@ -220,7 +198,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void ActualAndRemainingDuration()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "4d");
             a.SetField(28, "1d");
             Assert.Equal(25M, a.PercentComplete.Percent);
@@ -241,7 +219,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void ActualAndRemainingWork()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "4d");
             a.SetField(2, "8h");
             Assert.Equal(32, Hours(a.Work));
@@ -256,7 +234,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void PhysicalPercentAndEarnedValueMethod_NotOnSummaries()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task s = Add(file, "S", "1d");
             Task x = Add(file, "X", "2d", s);
             x.SetField(1119, "30%");
@@ -270,7 +248,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void PredecessorsAndSuccessors_LinkBothSides()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             Task b = Add(file, "B", "2d");
             Task c = Add(file, "C", "1d");
@@ -286,21 +264,23 @@ namespace ValdeTra.Tests
             AssertDates(b, Jan(4, 8), Jan(5, 17));
         }
 
-        // 1 A, 2 S (summary of 3 X), 4 B after A.
+        // 1 A, 2 S holds 3 T, which holds 4 X; 5 B after A, 6 C after B.
         [Theory]
-        [InlineData(4, "1,1", MPPPredecessorExceptionType.DUPLICATE_DEPENDENCY)]
-        [InlineData(4, "4", MPPPredecessorExceptionType.ITSELF_DEPENDENCY)]
-        [InlineData(3, "2", MPPPredecessorExceptionType.SUMMARY_TO_SUBTASK_DEPENDENCY)]
-        [InlineData(1, "4", MPPPredecessorExceptionType.CIRCULAR_DEPENDENCY)]
+        [InlineData(5, "1,1", MPPPredecessorExceptionType.DUPLICATE_DEPENDENCY)]
+        [InlineData(5, "5", MPPPredecessorExceptionType.ITSELF_DEPENDENCY)]
+        [InlineData(4, "2", MPPPredecessorExceptionType.SUMMARY_TO_SUBTASK_DEPENDENCY)]
+        [InlineData(2, "4", MPPPredecessorExceptionType.SUMMARY_TO_SUBTASK_DEPENDENCY)]
+        [InlineData(1, "6", MPPPredecessorExceptionType.CIRCULAR_DEPENDENCY)]
         [InlineData(2, "1FF", MPPPredecessorExceptionType.SUMMARY_SF_FS_DEPENDENCY)]
         public void RefusedLinks_ThrowAndKeepTheLinks(int id, string predecessors, MPPPredecessorExceptionType type)
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
-            Task s = Add(file, "S", "1d");
-            Add(file, "X", "1d", s);
+            Task s = Add(file, "S");
+            Add(file, "X", "1d", Add(file, "T", null, s));
             Task b = Add(file, "B", "2d");
             b.SetField(47, "1");
+            Add(file, "C", "1d").SetField(47, "5");
             Task task = file.AllTasks.Single(t => t.ID == id);
 
             var e = Assert.Throws<MPPPredecessorsException>(() => task.SetField(47, predecessors));
@@ -317,7 +297,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void Outline_IndentAndOutdent_RenumberTheTree()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "1d");
             Task b = Add(file, "B", "1d");
             Task c = Add(file, "C", "1d");
@@ -339,8 +319,6 @@ namespace ValdeTra.Tests
             Assert.Same(c, d.ParentTask);
             Assert.Equal(new[] { "1", "2", "3", "3.1" }, new[] { a, b, c, d }.Select(t => t.OutlineNumber));
 
-            c.SetField(0x7001, "true");
-            Assert.True(d.IsHidden);
             c.SetField(16, "C-1");
             Assert.Equal("C-1", c.WBS);
             c.SetField(16, "");
@@ -350,7 +328,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void Indent_DropsTheLinkToTheNewSummary()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "1d");
             Task b = Add(file, "B", "1d");
             Task c = Add(file, "C", "1d");
@@ -366,7 +344,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void Split_MovesTheRestOfTheWork()
         {
-            var file = NewFile();
+            var file = NewProject();
             Task a = Add(file, "A", "3d");
             a.SetField(100, "2027-01-04 08:00");
             a.SetField(99, "2027-01-05 08:00");
@@ -374,7 +352,7 @@ namespace ValdeTra.Tests
 
             a.SetField(100, "2027-01-05 08:00");
             a.SetField(99, "2027-01-06 08:00");
-            Assert.Equal(1, a.Splits.Count);
+            Assert.Single(a.Splits);
             AssertDates(a, Jan(4, 8), Jan(7, 17));
             Assert.Equal(3, Days(a.Duration));
         }

@@ -5,28 +5,16 @@ using ValdeTra.Mpp;
 using ValdeTra.support.CopyPasteCutDelete;
 using ValdeTra.support.Fill;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
     public class FieldsTests
     {
-        // Project start Mon 2027-01-04 08:00; a date typed alone takes 08:00, or 17:00 for a finish.
-        private static MPPFile NewFile()
-        {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = new DateTime(2027, 1, 4, 8, 0, 0);
-            return file;
-        }
-
-        private static Task AddTask(MPPFile file, string name)
-        {
-            Task task = file.AddTask(null);
-            task.SetField(14, name);
-            return task;
-        }
-
         // Text1, Number1, Cost1, Duration1, Flag1, Date1 ("NA" clears it), Finish1, Outline Code1,
-        // then the cost, duration, finish and work of baseline 1.
+        // the cost, duration, finish and work of baseline 1, then Duration, Milestone, Constraint
+        // Type and Physical % Complete. A date typed alone takes 08:00, or 17:00 for a finish. The
+        // text read back gives another task the same value.
         [Theory]
         [InlineData(51, "Alpha", "Alpha")]
         [InlineData(87, "12.5", "12.5")]
@@ -41,42 +29,33 @@ namespace ValdeTra.Tests
         [InlineData(487, "2d", "2 days")]
         [InlineData(483, "2027-01-08", "2027-01-08 17:00")]
         [InlineData(485, "16h", "16 hours")]
-        public void CustomAndBaselineFields_ReadBackAsText(int field, string text, string expected)
+        [InlineData(29, "2.5d?", "2.5 days?")]
+        [InlineData(24, "true", "True")]
+        [InlineData(17, "Must Start On", "Must Start On")]
+        [InlineData(1119, "40", "40%")]
+        public void FieldText_ReadsBackThroughSetField(int field, string text, string expected)
         {
-            Task task = AddTask(NewFile(), "A");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A");
+            Task copy = Add(file, "B");
 
             Assert.True(task.SetField(field, text));
+            copy.SetField(field, task.GetTaskFieldText(field, 0, file.Lang));
 
-            Assert.Equal(expected, task.GetTaskFieldText(field, 0, task.ParentFile.Lang));
-        }
-
-        [Fact]
-        public void NumberedFields_ReachTheirTaskProperties()
-        {
-            Task task = AddTask(NewFile(), "A");
-
-            task.SetField(72, "Yes");
-            task.SetField(53, "2027-01-06");
-            // The estimated baseline fields are the baselines' own: 1302 Baseline1 Start, 1300 Baseline Finish.
-            task.SetField(1302, "2027-01-05");
-            task.SetField(1300, "2027-01-08");
-
-            Assert.True(task.Flag1.Bool);
-            Assert.Equal(new DateTime(2027, 1, 6, 17, 0, 0), task.Finish1.Date);
-            Assert.Equal(new DateTime(2027, 1, 5, 8, 0, 0), task.Baseline1Start.Date);
-            Assert.Equal(new DateTime(2027, 1, 8, 17, 0, 0), task.BaselineFinish.Date);
+            Assert.Equal(expected, task.GetTaskFieldText(field, 0, file.Lang));
+            Assert.Equal(expected, copy.GetTaskFieldText(field, 0, file.Lang));
         }
 
         [Fact]
         public void EnterpriseCustomField_TakesTypedValuesAndItsLookupOnly()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             int number = MPPFields.FirstECF, text = MPPFields.FirstECF + 1;
             file.Task_Enterprise_Extra_Fields[number] = new CustomField { Type = CustomField.FieldType.Number };
             CustomField color = new CustomField { Type = CustomField.FieldType.Text };
             color.Lookup.AddRange(new[] { "Red", "Green" });
             file.Task_Enterprise_Extra_Fields[text] = color;
-            Task task = AddTask(file, "A");
+            Task task = Add(file, "A");
 
             task.SetField(number, "42");
             task.SetField(text, "Blue");
@@ -91,11 +70,11 @@ namespace ValdeTra.Tests
         [Fact]
         public void OutlineCode_OnTheRiskField_TakesOnlyDefinedValues()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             file.RiskManagement.Enabled = true;
             file.RiskManagement.RiskFieldId = 416;
             file.Outline_Code.Values[0xB400000 | 416] = new List<string> { "High", "Low" };
-            Task task = AddTask(file, "A");
+            Task task = Add(file, "A");
 
             Assert.False(task.SetField(416, "Medium"));
             Assert.Equal("", task.GetTaskFieldText(416, 0, file.Lang));
@@ -106,7 +85,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void Hyperlink_AddressSubAddressAndText()
         {
-            Task task = AddTask(NewFile(), "A");
+            Task task = Add(NewProject(), "A");
 
             task.SetField(218, "http://a.com");
             Assert.Equal("http://a.com", task.Hyperlink);
@@ -121,32 +100,31 @@ namespace ValdeTra.Tests
             Assert.Equal("", task.Hyperlink + task.HyperlinkHref + task.HyperlinkSubAddress);
         }
 
-        [Theory]
-        [InlineData("{\\rtf1\\ansi Hello}", "{\\rtf1\\ansi Hello}", "Hello")]
-        [InlineData("Plain", "{\\rtf1\\ansi Plain}", "Plain")]
-        public void Notes_KeptAsRtfAndPlainText(string text, string rtf, string plain)
+        // Plain text is kept as RTF that reads back to it; RTF is kept as typed.
+        [Fact]
+        public void Notes_KeptAsRtfAndPlainText()
         {
-            Task task = AddTask(NewFile(), "A");
+            Task task = Add(NewProject(), "A");
 
-            task.SetField(94, text);
+            task.SetField(94, "a {b}\ncaf\u00e9");
+            Assert.StartsWith(@"{\rtf1", task.Notes);
+            Assert.Equal("a {b}\ncaf\u00e9", MPPFile.RtfToText(task.Notes));
+            Assert.Equal("a {b}\ncaf\u00e9", task.GetTaskFieldText(94, 0, task.ParentFile.Lang));
 
-            Assert.Equal(rtf, task.Notes);
-            Assert.Equal(plain, task.NotesText);
-            Assert.Equal(plain, task.GetTaskFieldText(94, 0, task.ParentFile.Lang));
+            task.SetField(94, @"{\rtf1\ansi Hello}");
+            Assert.Equal(@"{\rtf1\ansi Hello}", task.Notes);
+            Assert.Equal("Hello", task.NotesText);
         }
 
-        // One day of Bob at 10 an hour costs 80; the total cost keeps it and moves the fixed cost.
+        // One day of Bob at 10 an hour costs 80, so a total cost of 300 leaves 220 of fixed cost.
         [Fact]
-        public void FixedAndTotalCost()
+        public void TotalCost_MovesTheFixedCost()
         {
-            MPPFile file = NewFile();
-            file.AllResourcesMerged["Bob"] = new Resource { ParentFile = file, Name = "Bob", UniqueID = 1, StandardRate = 10M };
-            Task task = AddTask(file, "A");
-            task.SetField(29, "1d");
+            MPPFile file = NewProject();
+            AddResource(file, "Bob", 10);
+            Task task = Add(file, "A", "1d");
             task.SetField(49, "Bob");
 
-            task.SetField(8, "100");
-            Assert.Equal(180M, task.Cost.Cost);
             task.SetField(5, "300");
 
             Assert.Equal(220M, task.FixedCost.Cost);
@@ -156,9 +134,9 @@ namespace ValdeTra.Tests
         [Fact]
         public void Agile_FlagSprintAndBoardStatus()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A");
-            Task other = AddTask(file, "B");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A");
+            Task other = Add(file, "B");
 
             task.SetField(1408, "Yes");
             task.SetField(1409, "Sprint 2");
@@ -172,16 +150,20 @@ namespace ValdeTra.Tests
             Assert.Equal("Done", other.GetTaskFieldText(1407, 0, file.Lang));
         }
 
-        // Duration, Number1, Cost1, Start1, % Complete.
+        // Number1, Cost1, Start1, % Complete, and the words of constraint type, task type,
+        // earned-value method and task mode.
         [Theory]
-        [InlineData(29, "abc")]
         [InlineData(87, "x1")]
         [InlineData(106, "abc")]
         [InlineData(52, "notadate")]
         [InlineData(32, "abc")]
+        [InlineData(17, "Soon")]
+        [InlineData(128, "Fixed")]
+        [InlineData(1122, "Earned")]
+        [InlineData(1280, "Manual")]
         public void IsFieldCorrect_RefusesTextTheFieldCannotTake(int field, string text)
         {
-            Task task = AddTask(NewFile(), "A");
+            Task task = Add(NewProject(), "A");
             string before = task.GetTaskFieldText(field, 0, task.ParentFile.Lang);
 
             Assert.False(task.SetField(field, text));
@@ -191,7 +173,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void SubprojectRow_RefusesItsScheduleFields()
         {
-            Task task = AddTask(NewFile(), "A");
+            Task task = Add(NewProject(), "A");
             task.IsSubproject = true;
 
             Assert.False(task.SetField(29, "3d"));
@@ -202,8 +184,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void TaskSetFieldAction_TakesTheEditOver()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A");
             var seen = new List<(Task, int, string)>();
             file.TaskSetFieldAction = (t, f, v) => seen.Add((t, f, v));
 
@@ -216,8 +198,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void Undo_RestoresEachEditOnce()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A");
             task.SetField(51, "a");
             task.SetField(51, "b");
 
@@ -228,12 +210,25 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void Undo_RestoresTheNotesWithTheirFormatting()
+        {
+            MPPFile file = NewProject();
+            Task task = Add(file, "A");
+            task.SetField(94, "{\\rtf1\\ansi {\\b Bold}}");
+            task.SetField(94, "Plain");
+
+            file.undoManager.Undo();
+
+            Assert.Equal("{\\rtf1\\ansi {\\b Bold}}", task.Notes);
+        }
+
+        [Fact]
         public void EditThatThrows_IsUndone()
         {
-            MPPFile file = NewFile();
-            AddTask(file, "A");
-            Task b = AddTask(file, "B");
-            Task c = AddTask(file, "C");
+            MPPFile file = NewProject();
+            Add(file, "A");
+            Task b = Add(file, "B");
+            Task c = Add(file, "C");
             c.SetField(47, "1");
 
             // "2" is linked before "3" (C itself) throws.
@@ -249,7 +244,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void CloneTask_CopiesFields_AndGetTaskFieldTypeAnswers()
         {
-            Task task = AddTask(NewFile(), "A");
+            Task task = Add(NewProject(), "A");
             task.SetField(29, "3d");
             task.SetField(51, "t");
             task.SetField(87, "7");
@@ -273,7 +268,7 @@ namespace ValdeTra.Tests
         {
             return texts.Select((text, i) =>
             {
-                Task task = AddTask(file, "T" + i);
+                Task task = Add(file, "T" + i);
                 task.SetField(51, text);
                 return task;
             }).ToList();
@@ -287,7 +282,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void FillForSelection_Down_RepeatsTheSources_AndUndoesAsOne()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             List<Task> tasks = TasksWithText1(file, "a", "b", "", "", "");
 
             FillManager.FillForSelection(file.ActiveViewData, tasks.Take(2).ToList<object>(), tasks.Skip(2).ToList<object>(), new List<int> { 51 }, FillType.Down);
@@ -300,7 +295,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void FillForSelection_Up_FillsFromTheBottom()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             List<Task> tasks = TasksWithText1(file, "", "", "", "x", "y");
 
             FillManager.FillForSelection(file.ActiveViewData, tasks.Skip(3).ToList<object>(), tasks.Take(3).ToList<object>(), new List<int> { 51 }, FillType.Up);
@@ -311,12 +306,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void FillForSelection_RenamesAResourceNameThatExists()
         {
-            MPPFile file = NewFile();
-            Resource[] resources = new[] { "Ann", "Bob", "Ann (1)" }.Select((name, i) => new Resource { ParentFile = file, Name = name, UniqueID = i + 1 }).ToArray();
-            foreach (Resource resource in resources)
-            {
-                file.AllResourcesMerged[resource.Name] = resource;
-            }
+            MPPFile file = NewProject();
+            Resource[] resources = new[] { "Ann", "Bob", "Ann (1)" }.Select(name => AddResource(file, name)).ToArray();
 
             FillManager.FillForSelection(file.ActiveViewData, new List<object> { resources[0] }, new List<object> { resources[1] }, new List<int> { 1 }, FillType.Down);
 

@@ -3,6 +3,7 @@ using System.Linq;
 using ValdeTra.Mpp;
 using ValdeTra.Mpp.Formatting;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
@@ -12,20 +13,13 @@ namespace ValdeTra.Tests
 
         // Mon 2027-01-04 08:00: A (3 days, Mon 08:00 - Wed 17:00) -> B (2 days); C (1 day) runs
         // beside them with 4 days of slack, so A and B are critical and C is not.
-        private static MPPFile NewProject(out Task a, out Task b, out Task c)
+        private static MPPFile Example(out Task a, out Task b, out Task c)
         {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = new DateTime(2027, 1, 4, 8, 0, 0);
-            a = file.AddTask();
-            a.SetField(14, "A");
-            a.SetField(29, "3d");
-            b = file.AddTask();
-            b.SetField(14, "B");
-            b.SetField(29, "2d");
+            MPPFile file = NewProject();
+            a = Add(file, "A", "3d");
+            b = Add(file, "B", "2d");
             b.SetField(47, "1");
-            c = file.AddTask();
-            c.SetField(14, "C");
-            c.SetField(29, "1d");
+            c = Add(file, "C", "1d");
             foreach (Task task in file.AllTasks)
             {
                 task.SetMetrics(false, true);
@@ -41,11 +35,10 @@ namespace ValdeTra.Tests
         [Fact]
         public void CriticalTaskPassesOnlyTheCriticalStyle()
         {
-            MPPFile file = NewProject(out Task a, out _, out Task c);
+            MPPFile file = Example(out Task a, out _, out Task c);
             BarStyleGanttChart critical = Style(file, "Critical");
             BarStyleGanttChart normal = Style(file, "Task");
 
-            Assert.Same(file.Views[Gantt], file.ActiveViewData);
             Assert.True(Task.CheckStyleGantt(a, critical.Style_ShowForTasks, critical.Style_HideForTasks));
             Assert.False(Task.CheckStyleGantt(a, normal.Style_ShowForTasks, normal.Style_HideForTasks));
             Assert.False(Task.CheckStyleGantt(c, critical.Style_ShowForTasks, critical.Style_HideForTasks));
@@ -55,7 +48,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void HiddenBarFailsEveryShowMask()
         {
-            NewProject(out Task a, out _, out _);
+            Example(out Task a, out _, out _);
             Assert.True(Task.CheckStyleGanttShow(a, 0));
 
             a.SetField(109, "true");
@@ -67,7 +60,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void FlagFilterShowsAndHidesBySetFlag()
         {
-            NewProject(out Task a, out _, out _);
+            Example(out Task a, out _, out _);
             long flag = (long)StyleFilter.Task_Flag1;
             Assert.False(Task.CheckStyleGanttShow(a, flag));
             Assert.True(Task.CheckStyleGanttHide(a, flag));
@@ -87,7 +80,7 @@ namespace ValdeTra.Tests
         [InlineData(43, 44, "0", false, double.NaN, double.NaN)]
         public void SetDrawStartFinishGivesMetricDaysTimesStep(int from, int to, string percent, bool drawn, double start, double finish)
         {
-            NewProject(out Task a, out _, out _);
+            Example(out Task a, out _, out _);
             a.SetField(32, percent);
             a.SetMetrics(false, true);
 
@@ -101,7 +94,7 @@ namespace ValdeTra.Tests
         [InlineData(true, 0x0080FF, 0, 128, 255)]
         public void SetLinksColorRecordsTheMiddleShapeColour(bool rgb, int color, int r, int g, int bl)
         {
-            MPPFile file = NewProject(out _, out _, out Task c);
+            MPPFile file = Example(out _, out _, out Task c);
             BarStyleGanttChart normal = Style(file, "Task");
             normal.Color_RGB = rgb;
             normal.Middle_Color = color;
@@ -116,26 +109,25 @@ namespace ValdeTra.Tests
         [Fact]
         public void TaskUnderCollapsedSummaryIsHidden()
         {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = new DateTime(2027, 1, 4, 8, 0, 0);
+            MPPFile file = NewProject();
             Task summary = file.AddTask();
             Task child = file.AddTask(summary);
             Task grandchild = file.AddTask(child);
 
-            summary.Collapsed = true;
+            summary.SetField(0x7001, "true");
 
             Assert.False(summary.IsHidden);
             Assert.True(child.IsHidden);
             Assert.True(grandchild.IsHidden);
 
-            summary.Collapsed = false;
+            summary.SetField(0x7001, "false");
             Assert.False(grandchild.IsHidden);
         }
 
         [Fact]
         public void OutlineChangeRebuildsRollupTasks()
         {
-            NewProject(out Task a, out Task b, out _);
+            Example(out Task a, out Task b, out _);
             b.SetField(82, "true");
 
             b.SetField(85, "2");
@@ -154,7 +146,7 @@ namespace ValdeTra.Tests
         [InlineData(false, true, 126)]
         public void GetTaskStartPointPlacesTheBarStart(bool roundBars, bool baseline, int x)
         {
-            MPPFile file = NewProject(out Task a, out _, out _);
+            MPPFile file = Example(out Task a, out _, out _);
             ViewData view = file.Views[Gantt];
             view.GLayout.RoundBars = roundBars;
             if (baseline)
@@ -177,7 +169,7 @@ namespace ValdeTra.Tests
         [InlineData(2, -1.0)]
         public void GetMetricPercentCompleteForDateFollowsTheProgress(int day, double expected)
         {
-            MPPFile file = NewProject(out Task a, out _, out _);
+            MPPFile file = Example(out Task a, out _, out _);
             a.SetField(32, "50");
             a.SetMetrics(false, true);
 

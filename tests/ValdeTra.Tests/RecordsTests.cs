@@ -2,6 +2,7 @@ using System;
 using System.Buffers.Binary;
 using ValdeTra.Mpp;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
@@ -13,25 +14,18 @@ namespace ValdeTra.Tests
         private const int Fixed2MetaSize = 8;
         private const int Fixed2DataSize = 168;
 
-        private static readonly DateTime Mon0800 = new DateTime(2027, 1, 4, 8, 0, 0);
-        private static readonly DateTime Tue1700 = new DateTime(2027, 1, 5, 17, 0, 0);
-
         // Mon 2027-01-04 08:00: summary S (ID 1) over A (ID 2, 2 days, Mon 08:00 - Tue 17:00, with
-        // notes) and milestone M (ID 3, 0 days at Mon 08:00). A drives the finish, so it is
-        // critical; M has the slack up to Tue 17:00, so it is not. AllTasks: 0, S, A, M.
-        private static MPPFile NewProject(out Task s, out Task a, out Task m)
+        // notes) and milestone M (ID 3, 0 days at Mon 08:00), then a null row (ID 4). A drives the
+        // finish, so it is critical; M has the slack up to Tue 17:00, so it is not. The null row
+        // is added before A, so the unique IDs are S 1, null 2, A 3, M 4. AllTasks: 0, S, A, M, null.
+        private static MPPFile Example(out Task s, out Task a, out Task m)
         {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = Mon0800;
-            s = file.AddTask();
-            s.SetField(14, "S");
-            a = file.AddTask(s);
-            a.SetField(14, "A");
-            a.SetField(29, "2d");
+            MPPFile file = NewProject();
+            s = Add(file, "S");
+            file.AddTask().SetNull(true);
+            a = Add(file, "A", "2d", s);
             a.SetField(94, "Call the supplier");
-            m = file.AddTask(s);
-            m.SetField(14, "M");
-            m.SetField(29, "0d");
+            m = Add(file, "M", "0d", s);
             return file;
         }
 
@@ -58,49 +52,55 @@ namespace ValdeTra.Tests
         [Fact]
         public void MetaHeaderCountsRecordsAndEachRecordPointsAtItsDataRecord()
         {
-            MPPFile file = NewProject(out _, out _, out _);
+            MPPFile file = Example(out _, out _, out _);
 
             file.WriteTaskRecords();
 
             byte[] meta = Entry(file, "FixedMeta");
             byte[] data = Entry(file, "FixedData");
-            // Four records of 202 bytes each behind the headers; the running offset ends at the
-            // end of the data block: 48 + 4 * 202 = 856.
-            Assert.Equal(Header + 4 * Record, meta.Length);
-            Assert.Equal(4, Int(meta, 8));
-            Assert.Equal(856, Int(meta, 12));
-            Assert.Equal(856, data.Length);
-            for (int k = 0; k < 4; k++)
+            // Five meta records of 202 bytes behind the header. Data records are 202 bytes, the
+            // null task's last one 16, so the running offset ends at the end of the data block:
+            // 48 + 4 * 202 + 16 = 872.
+            Assert.Equal(Header + 5 * Record, meta.Length);
+            Assert.Equal(5, Int(meta, 8));
+            Assert.Equal(872, Int(meta, 12));
+            Assert.Equal(872, data.Length);
+            for (int k = 0; k < 5; k++)
             {
                 int dataOffset = Int(meta, Header + k * Record + 4);
                 Assert.Equal(Header + k * Record, dataOffset);
                 Assert.Equal(file.AllTasks[k].UniqueID, Int(data, dataOffset));
             }
+            // The null task's record at 856: unique ID 2 (above), ID 4 and ID + 1 as a double.
+            Assert.Equal(4, Int(data, 856 + 4));
+            Assert.Equal(5.0, Double(data, 856 + 8));
         }
 
         [Fact]
         public void WritingAgainStartsFromTheBlankBlocks()
         {
-            MPPFile file = NewProject(out _, out _, out _);
+            MPPFile file = Example(out _, out _, out _);
 
             file.WriteTaskRecords();
             file.WriteTaskRecords();
 
-            Assert.Equal(4, Int(Entry(file, "FixedMeta"), 8));
-            Assert.Equal(Header + 4 * Record, Entry(file, "FixedData").Length);
+            Assert.Equal(5, Int(Entry(file, "FixedMeta"), 8));
+            Assert.Equal(Header + 4 * Record + 16, Entry(file, "FixedData").Length);
         }
 
         // Template: byte 2 = 0x08, byte 9 = 0x40 (critical). Task 0 keeps it. The summary adds
         // 0x01 at 2, 0x08 at 12, 0x10 at 18 and 0x80 at 26; the milestone 0x02 at 10 and loses
-        // the critical bit; notes add 0x10 at 14 and 0x02 at 44.
+        // the critical bit; notes add 0x10 at 14 and 0x02 at 44. The null task drops 0x08 at 2 and
+        // clears bytes 8 to 23.
         [Theory]
         [InlineData(0, 0x08, 0x40, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00)]
         [InlineData(1, 0x09, 0x40, 0x00, 0x08, 0x00, 0x10, 0x80, 0x00)]
         [InlineData(2, 0x08, 0x40, 0x00, 0x00, 0x10, 0x00, 0x00, 0x02)]
         [InlineData(3, 0x08, 0x00, 0x02, 0x00, 0x00, 0x00, 0x00, 0x00)]
+        [InlineData(4, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00)]
         public void MetaRecordHoldsTheTaskFlags(int row, int b2, int b9, int b10, int b12, int b14, int b18, int b26, int b44)
         {
-            MPPFile file = NewProject(out _, out _, out _);
+            MPPFile file = Example(out _, out _, out _);
 
             file.WriteTaskRecords();
 
@@ -112,20 +112,20 @@ namespace ValdeTra.Tests
 
         [Theory]
         [InlineData(0, 0, 0, 9600)]
-        [InlineData(2, 2, 2, 9600)]
-        [InlineData(3, 3, 3, 0)]
+        [InlineData(2, 3, 2, 9600)]
+        [InlineData(3, 4, 3, 0)]
         public void DataRecordHoldsIdsDatesAndDuration(int row, int uniqueId, int id, double duration)
         {
-            MPPFile file = NewProject(out _, out _, out _);
+            MPPFile file = Example(out _, out _, out _);
 
             file.WriteTaskRecords();
 
             byte[] data = Entry(file, "FixedData");
             int r = Header + row * Record;
-            DateTime finish = duration == 0 ? Mon0800 : Tue1700;
+            DateTime finish = duration == 0 ? Jan(4, 8) : Jan(5, 17);
             Assert.Equal(uniqueId, Int(data, r));
             Assert.Equal(id, Int(data, r + 4));
-            Assert.Equal(Minutes(Mon0800), Int(data, r + 8));
+            Assert.Equal(Minutes(Jan(4, 8)), Int(data, r + 8));
             Assert.Equal(Minutes(finish), Int(data, r + 24));
             Assert.Equal(duration, Double(data, r + 40));
         }
@@ -133,7 +133,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void BaselineSetsItsFlagsAndFieldsInTheMetaRecord()
         {
-            MPPFile file = NewProject(out _, out Task a, out _);
+            MPPFile file = Example(out _, out Task a, out _);
             a.SetField(27, "2d");
             a.SetField(6, "500");
 
@@ -150,7 +150,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void FlagFieldsThatAreYesSetTheirBits()
         {
-            MPPFile file = NewProject(out _, out Task a, out _);
+            MPPFile file = Example(out _, out Task a, out _);
             a.SetField(72, "Yes");   // Flag1: bit 0 of byte 32
             a.SetField(292, "Yes");  // Flag11: bit 2 of byte 33
             a.SetField(73, "No");    // Flag2 stays clear
@@ -165,7 +165,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void SecondPairHoldsNumberFieldsAtTheirOffsets()
         {
-            MPPFile file = NewProject(out _, out Task a, out _);
+            MPPFile file = Example(out _, out Task a, out _);
             a.SetField(87, "12.5");  // Number1 at 8
             a.SetField(316, "-3");   // Number20 at 8 + 19 * 8 = 160
 
@@ -173,11 +173,11 @@ namespace ValdeTra.Tests
 
             byte[] meta = Entry(file, "Fixed2Meta");
             byte[] data = Entry(file, "Fixed2Data");
-            Assert.Equal(4, Int(meta, 8));
-            Assert.Equal(Header + 4 * Fixed2DataSize, Int(meta, 12));
+            Assert.Equal(5, Int(meta, 8));
+            Assert.Equal(Header + 5 * Fixed2DataSize, Int(meta, 12));
             int r = Int(meta, Header + 2 * Fixed2MetaSize + 4);
             Assert.Equal(Header + 2 * Fixed2DataSize, r);
-            Assert.Equal(2, Int(data, r));
+            Assert.Equal(3, Int(data, r));
             Assert.Equal(12.5, Double(data, r + 8));
             Assert.Equal(-3, Double(data, r + 160));
         }

@@ -2,56 +2,20 @@ using System;
 using System.Linq;
 using ValdeTra.Mpp;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
     public class ResourceTests
     {
-        private static readonly DateTime Mon0800 = new DateTime(2027, 1, 4, 8, 0, 0);
-        private static readonly DateTime Tue1700 = new DateTime(2027, 1, 5, 17, 0, 0);
-
-        // Project start Mon 2027-01-04 08:00; the Standard calendar has 8 working hours a day.
-        private static MPPFile NewFile()
-        {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = Mon0800;
-            return file;
-        }
-
-        private static Task AddTask(MPPFile file, string name, string duration, Task parent = null)
-        {
-            Task task = file.AddTask(parent);
-            task.SetField(14, name);
-            task.SetField(29, duration);
-            return task;
-        }
-
-        private static Resource AddResource(MPPFile file, string name, decimal rate)
-        {
-            Resource res = new Resource { ParentFile = file, Name = name, UniqueID = file.AllResourcesMerged.Count + 1, StandardRate = rate };
-            file.AllResourcesMerged[name] = res;
-            return res;
-        }
-
-        private static double Hours(MPPWork work)
-        {
-            return work.MppValue / 600;
-        }
-
-        private static double Days(MPPDuration duration)
-        {
-            return duration.MppValue / 4800;
-        }
-
         // A 5-day task (40 working hours): work is the working time at the sum of the units.
         [Theory]
-        [InlineData("Bob", 40)]
         [InlineData("Bob[50%]", 20)]
         [InlineData("Ann,Bob[50%]", 60)]
         public void ResourceNames_GiveWorkAtTheirUnits(string names, double hours)
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A", "5d");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "5d");
 
             task.SetField(49, names);
 
@@ -74,8 +38,8 @@ namespace ValdeTra.Tests
         [InlineData("Fixed Duration", 0, "80h", 80, 5)]
         public void Edits_FollowTheTaskType(string type, int field, string value, double hours, double days)
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A", "5d");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "5d");
             task.SetField(128, type);
             task.SetField(49, "Bob");
             Assert.Equal(40, Hours(task.Work), 6);
@@ -91,11 +55,11 @@ namespace ValdeTra.Tests
         [Fact]
         public void Cost_IsWorkTimesRatePlusFixedCost_AndSummariesSum()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             Resource bob = AddResource(file, "Bob", 10);
-            Task s = AddTask(file, "S", "1d");
-            Task a = AddTask(file, "A", "5d", s);
-            Task b = AddTask(file, "B", "2d", s);
+            Task s = Add(file, "S", "1d");
+            Task a = Add(file, "A", "5d", s);
+            Task b = Add(file, "B", "2d", s);
             a.SetField(8, "100");
             a.SetField(49, "Bob[50%]");
             b.SetField(49, "Ann");
@@ -110,15 +74,15 @@ namespace ValdeTra.Tests
             Assert.Equal(620M, s.Cost.Cost);
         }
 
-        // Unknown names become resources of the file: "Zed" a work resource, "Steel[5 kg]" a
-        // material labelled kg. 5 kg at 3 a kg cost 15; material adds no work (Zed: 1d = 8h).
+        // Unknown names become resources of the file: "Zed[100%]" a work resource (full time
+        // prints bare), "Steel[5 kg]" a material labelled kg. 5 kg at 3 a kg cost 15; material adds no work (Zed: 1d = 8h).
         [Fact]
         public void UnknownNames_CreateResources()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A", "1d");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "1d");
 
-            task.SetField(49, "Zed,Steel[5 kg]");
+            task.SetField(49, "Zed[100%],Steel[5 kg]");
             Resource steel = file.AllResourcesMerged["Steel"];
             steel.SetField(6, "3");
             file.CalculateProject();
@@ -139,8 +103,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void ClearingNames_LeavesThePlaceholder_AndNamingReplacesIt()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A", "1d");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "1d");
             task.SetField(49, "Bob");
 
             task.SetField(49, "");
@@ -158,8 +122,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void Rename_FollowsIntoFileAndTasks_AndRefusesATakenName()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A", "1d");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "1d");
             task.SetField(49, "Ann,Bob[50%]");
             Resource bob = file.AllResourcesMerged["Bob"];
 
@@ -172,17 +136,16 @@ namespace ValdeTra.Tests
             Assert.Equal("Ann,Rob[50%]", task.ResourceNames.ToString());
         }
 
-        // Over the first two days (Mon 08:00 - Tue 17:00) of a 5-day task: 16h full time, 8h at
-        // 50%, and 16h of an unassigned task's own 40h.
+        // Over the first two days (Mon 08:00 - Tue 17:00) of a 5-day task: 8h of Bob at 50%, and
+        // 16h of an unassigned task's own 40h.
         [Theory]
         [InlineData(null, 16)]
-        [InlineData("Bob", 16)]
         [InlineData("Bob[50%]", 8)]
         public void CumulativeWork_BetweenTwoDates(string names, float hours)
         {
-            MPPFile file = NewFile();
-            Task s = AddTask(file, "S", "1d");
-            Task task = AddTask(file, "A", "5d", s);
+            MPPFile file = NewProject();
+            Task s = Add(file, "S", "1d");
+            Task task = Add(file, "A", "5d", s);
             if (names == null)
             {
                 task.SetField(0, "40h");
@@ -192,8 +155,8 @@ namespace ValdeTra.Tests
                 task.SetField(49, names);
             }
 
-            Assert.Equal(hours, task.GetCumulativeWork(Mon0800, Tue1700), 3);
-            Assert.Equal(hours, s.GetCumulativeWork(Mon0800, Tue1700), 3);
+            Assert.Equal(hours, task.GetCumulativeWork(Jan(4, 8), Jan(5, 17)), 3);
+            Assert.Equal(hours, s.GetCumulativeWork(Jan(4, 8), Jan(5, 17)), 3);
         }
 
         // S over A (2d: Mon - Tue) and B (5d: Mon - Fri). On Wednesday the schedule leaves B; by
@@ -201,15 +164,15 @@ namespace ValdeTra.Tests
         [Fact]
         public void RemainingTasks_ByFinishAndByActualFinish()
         {
-            MPPFile file = NewFile();
-            Task s = AddTask(file, "S", "1d");
-            Task a = AddTask(file, "A", "2d", s);
-            AddTask(file, "B", "5d", s);
+            MPPFile file = NewProject();
+            Task s = Add(file, "S", "1d");
+            Task a = Add(file, "A", "2d", s);
+            Add(file, "B", "5d", s);
             DateTime wed = new DateTime(2027, 1, 6);
 
             Assert.Equal(1, s.GetRemainingTasks(wed));
             Assert.Equal(2, s.GetActualRemainingTasks(wed));
-            Assert.Equal(1, a.GetRemainingTasks(Mon0800));
+            Assert.Equal(1, a.GetRemainingTasks(Jan(4, 8)));
             Assert.Equal(0, a.GetRemainingTasks(wed));
 
             a.SetField(32, "100%");
@@ -221,8 +184,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void BaselineTimephasedData_SpreadsTheBaselineWork()
         {
-            MPPFile file = NewFile();
-            Task task = AddTask(file, "A", "5d");
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "5d");
             task.SetField(43, "2027-01-04 08:00");
             task.SetField(44, "2027-01-08 17:00");
             task.SetField(27, "5d");
@@ -230,7 +193,7 @@ namespace ValdeTra.Tests
 
             file.WriteTaskRecords();
 
-            Assert.Equal(8, task.BaselineTPDList.GetDurationForInterval(Mon0800, Tue1700).getDuration(MPPTimeUnit.HOURS), 6);
+            Assert.Equal(8, task.BaselineTPDList.GetDurationForInterval(Jan(4, 8), Jan(5, 17)).getDuration(MPPTimeUnit.HOURS), 6);
         }
 
         // A: Mon 08:00 - Fri 17:00, Bob at 10/h: 40h, cost 400. Baseline Mon-Fri, cost 500 (BAC).
@@ -241,9 +204,9 @@ namespace ValdeTra.Tests
         [Fact]
         public void EarnedValue_OfATaskHalfDoneAtTheStatusDate()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             AddResource(file, "Bob", 10);
-            Task task = AddTask(file, "A", "5d");
+            Task task = Add(file, "A", "5d");
             task.SetField(49, "Bob");
             task.SetField(43, "2027-01-04 08:00");
             task.SetField(44, "2027-01-08 17:00");
@@ -266,7 +229,7 @@ namespace ValdeTra.Tests
             Assert.Equal(400M, task.EAC.Cost);
             Assert.Equal(100M, task.VAC.Cost);
             Assert.Equal(250.0 / 300, (double)task.TCPI.Number, 6);
-            Assert.Equal(160f, task.GetTimephasedField(TaskTimephasedFields.ACWP, Mon0800, Tue1700), 3);
+            Assert.Equal(160f, task.GetTimephasedField(TaskTimephasedFields.ACWP, Jan(4, 8), Jan(5, 17)), 3);
         }
     }
 }

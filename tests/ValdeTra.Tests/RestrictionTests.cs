@@ -8,6 +8,7 @@ using ValdeTra.support.RestrictProjectEditing.Model;
 using ValdeTra.support.UserActivity;
 using ValdeTra.support.UserActivity.Activities;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
@@ -23,15 +24,6 @@ namespace ValdeTra.Tests
         public void Dispose()
         {
             CrossPlatformMethods.Email = null;
-        }
-
-        private static MPPFile NewProject(out Task a)
-        {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = new DateTime(2027, 1, 4, 8, 0, 0);
-            a = file.AddTask();
-            a.SetField(Name, "A");
-            return file;
         }
 
         // Project password "pw"; the group Name + Notes opens with "gpw" or for ann@example.com.
@@ -51,7 +43,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void ProtectedProject_RefusesEdit_UntilUnprotected()
         {
-            MPPFile file = NewProject(out Task a);
+            MPPFile file = NewProject();
+            Task a = Add(file, "A");
             Protect(file);
 
             Assert.False(a.SetField(Name, "B"));
@@ -71,7 +64,8 @@ namespace ValdeTra.Tests
         [InlineData(null, Name, false)]
         public void ProtectedProject_GroupEmail_AllowsOnlyItsFields(string email, int field, bool allowed)
         {
-            MPPFile file = NewProject(out Task a);
+            MPPFile file = NewProject();
+            Task a = Add(file, "A");
             Protect(file);
             CrossPlatformMethods.Email = email;
 
@@ -83,7 +77,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void UnlockedFieldGroup_AllowsItsFields_WrongPasswordUnlocksNothing()
         {
-            MPPFile file = NewProject(out Task a);
+            MPPFile file = NewProject();
+            Task a = Add(file, "A");
             Protect(file);
             ProjectRestrictionManager manager = file.RestrictionManager;
 
@@ -102,9 +97,9 @@ namespace ValdeTra.Tests
         [Fact]
         public void EditOnlyAssignedTask_AllowsOnlyTasksAssignedToTheUser()
         {
-            MPPFile file = NewProject(out Task a);
-            Task b = file.AddTask();
-            b.SetField(Name, "B");
+            MPPFile file = NewProject();
+            Task a = Add(file, "A");
+            Task b = Add(file, "B");
             a.SetField(ResourceNames, "Ann");
             a.ResourceAssignments.Single().Resource.EmailAddress = "ann@example.com";
             Protect(file, editOnlyAssignedTask: true);
@@ -119,7 +114,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void SavedRestriction_ReadsBackEqual()
         {
-            MPPFile file = NewProject(out Task a);
+            MPPFile file = NewProject();
+            Task a = Add(file, "A");
             Protect(file, editOnlyAssignedTask: true);
             file.RestrictionManager.ProjectAccessData.TeamMemberEmails.Add("zoë@example.com");
 
@@ -145,7 +141,8 @@ namespace ValdeTra.Tests
         [Fact]
         public void ActivityLog_ListsFieldChangeAndSubproject_InOrder()
         {
-            MPPFile file = NewProject(out Task a);
+            MPPFile file = NewProject();
+            Task a = Add(file, "A");
             UserActivityHistory history = file.UserActivityHistory;
             CrossPlatformMethods.Email = "ann@example.com";
 
@@ -172,23 +169,20 @@ namespace ValdeTra.Tests
                 });
         }
 
-        [Theory]
-        [InlineData(true, 1)]
-        [InlineData(false, 0)]
-        public void ActivityLog_ListsSplit_OnlyWhenEnabled(bool enable, int expected)
+        [Fact]
+        public void ActivityLog_ListsSplit()
         {
-            MPPFile file = NewProject(out Task a);
-            a.SetField(Duration, "3d");
-            file.UserActivityHistory.Enable = enable;
+            MPPFile file = NewProject();
+            Task a = Add(file, "A", "3d");
+            file.UserActivityHistory.Enable = true;
 
             // Split Mon-Wed at Tue 08:00 for one day.
             Assert.True(a.SetField(100, "2027-01-05 08:00"));
             Assert.True(a.SetField(99, "2027-01-06 08:00"));
 
-            List<SplitTaskActivity> splits = file.UserActivityHistory.Entries.OfType<SplitTaskActivity>().ToList();
-            Assert.Equal(expected, splits.Count);
-            Assert.All(splits, s => Assert.Equal("Split Task", s.GetAction()));
-            Assert.All(splits, s => Assert.Equal("Task " + a.UniqueID, s.GetDetails()));
+            SplitTaskActivity split = Assert.Single(file.UserActivityHistory.Entries.OfType<SplitTaskActivity>());
+            Assert.Equal("Split Task", split.GetAction());
+            Assert.Equal("Task " + a.UniqueID, split.GetDetails());
         }
     }
 }

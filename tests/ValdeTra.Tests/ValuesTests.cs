@@ -6,18 +6,12 @@ using ValdeTra.src.util;
 using ValdeTra.support.SharedMPPFieldTypes;
 using ValdeTra.support.Validators;
 using Xunit;
+using static ValdeTra.Tests.TestProject;
 
 namespace ValdeTra.Tests
 {
     public class ValuesTests
     {
-        private static MPPFile NewFile()
-        {
-            MPPFile file = new MPPFile();
-            file.ProjectHeader.StartDate = new DateTime(2027, 1, 4, 8, 0, 0);
-            return file;
-        }
-
         // 4800 tenths of a minute = 8 h = 1 day; a week 5 days, a month 20 days, an elapsed day 24 h.
         [Theory]
         [InlineData("3d", 14400, TimeUnitsEnum.DAYS, 3, false)]
@@ -77,7 +71,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void Duration_EditOptionsPickTheLabelForm()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             file.Options.Edit.TimeUnits_Days = 0;
             file.Options.Edit.TimeUnits_Hours = 1;
 
@@ -107,34 +101,9 @@ namespace ValdeTra.Tests
             Assert.False(new MPPDuration(null, "1w", null).IsElapsed());
         }
 
-        [Fact]
-        public void LevelingDelay_BareNumberIsElapsedDays()
-        {
-            MPPFile file = NewFile();
-            Task task = file.AddTask(null);
-
-            Assert.True(task.SetField(20, "2"));
-
-            Assert.Equal(TimeUnitsEnum.ELAPSED_DAYS, task.LevelingDelay.Type);
-            Assert.Equal(TimeSpan.FromDays(2), task.LevelingDelay.Span());
-        }
-
-        [Fact]
-        public void SetField_DurationTextGivesTheTaskDuration()
-        {
-            MPPFile file = NewFile();
-            Task task = file.AddTask(null);
-
-            task.SetField(29, "3d?");
-
-            Assert.Equal(14400, task.Duration.MppValue);
-            Assert.True(task.Estimated.Bool);
-            Assert.Equal("3 days?", task.GetTaskFieldText(29, 0, file.Lang));
-        }
-
         [Theory]
         [InlineData("16h", 9600, TimeUnitsEnum.HOURS, "16 hours")]
-        [InlineData("2 days", 9600, TimeUnitsEnum.DAYS, "2 days")]
+        [InlineData("2 days", 9600, TimeUnitsEnum.HOURS, "16 hours")]
         [InlineData("10", 6000, TimeUnitsEnum.HOURS, "10 hours")]
         public void Work_ReadsLikeADurationWithHoursAsDefault(string text, double mppValue, TimeUnitsEnum type, string printed)
         {
@@ -145,6 +114,35 @@ namespace ValdeTra.Tests
             Assert.Equal(printed, work.ToString());
             Assert.Equal(mppValue, new MPPWork(null, printed).MppValue);
             Assert.False(new MPPWork(null, "lots").correct);
+        }
+
+        // Work typed in days is held in hours: 1d (8h) of actual work on a 2-day task with Bob
+        // full time (16h) is half of its work.
+        [Fact]
+        public void ActualWorkTypedInDays_IsAShareOfTheWork()
+        {
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "2d");
+            task.SetField(49, "Bob");
+
+            task.SetField(2, "1d");
+
+            Assert.Equal(50M, task.PercentComplete.Percent);
+            Assert.Equal(8, Hours(task.ActualWork), 6);
+        }
+
+        // A 2h 40m task (a third of a day) copied by its text ends at the same minute.
+        [Fact]
+        public void DurationText_OfAThirdOfADay_CopiesExactly()
+        {
+            MPPFile file = NewProject();
+            Task from = Add(file, "A", "1d");
+            Task to = Add(file, "B");
+            from.SetField(36, "2027-01-04 10:40");
+
+            to.SetField(29, from.GetTaskFieldText(29, 0, file.Lang));
+
+            Assert.Equal(Jan(4, 10).AddMinutes(40), to.Finish.Date);
         }
 
         [Theory]
@@ -223,20 +221,17 @@ namespace ValdeTra.Tests
         {
             DateTime date;
 
-            Assert.True(DateUtil.ParseDate(NewFile(), text, out date, isFinish));
+            Assert.True(DateUtil.ParseDate(NewProject(), text, out date, isFinish));
             Assert.Equal(new DateTime(2027, 1, 5, hour, minute, 0), date);
-            Assert.False(DateUtil.ParseDate(NewFile(), "next week", out date, isFinish));
+            Assert.False(DateUtil.ParseDate(NewProject(), "next week", out date, isFinish));
         }
 
         [Fact]
-        public void Note_KeepsRtfAndReadsItsText()
+        public void Note_ReadsTheTextOfItsRtf()
         {
             MPPNote rtf = new MPPNote(@"{\rtf1\ansi{\fonttbl{\f0 Arial;}}{\*\generator x;}\f0 Hello \{x\}\par caf\'e9 \u8364?\\}");
-            MPPNote plain = new MPPNote("a {b}\ncaf\u00e9");
 
             Assert.Equal("Hello {x}\ncaf\u00e9 \u20ac\\", rtf.PlainText);
-            Assert.StartsWith(@"{\rtf1", rtf.RTFText);
-            Assert.Equal("a {b}\ncaf\u00e9", MPPFile.RtfToText(plain.RTFText));
         }
 
         [Fact]
@@ -252,14 +247,14 @@ namespace ValdeTra.Tests
         [Fact]
         public void Validators_GiveTheUsersUnitLabels()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             file.Options.Edit.TimeUnits_Weeks = 1;
             Duration days = new DurationValidator(file).GetValidatedUserInput("3 days");
             Duration weeks = new DurationValidator(file).GetValidatedUserInput("2 weeks");
 
             Assert.Equal(3f, days.Value);
             Assert.Equal("days", days.TimeUnits.Plural);
-            Assert.Equal("2 wks", weeks.ToString());
+            Assert.Equal("wks", weeks.TimeUnits.Plural);
             Assert.Equal(-1f, new LagValidator(file).GetValidatedUserInput("-1d").Value);
             Assert.False(new DurationValidator(file).IsValidInput("3 parsecs"));
             FormatException error = Assert.Throws<FormatException>(() => new DurationValidator(file).GetValidatedUserInput("-1d"));
@@ -280,7 +275,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void SharedValues_RoundTripThroughJson()
         {
-            MPPFile file = NewFile();
+            MPPFile file = NewProject();
             MPPDuration duration = new MPPDuration(file, "2.5w?", null);
             MPPWork work = new MPPWork(file, "16h");
 
@@ -297,52 +292,25 @@ namespace ValdeTra.Tests
             Assert.Null(SharedMPPFieldUtils.GetMPPObject(file, "x", 14));
         }
 
+        // Task fields, then resource fields (Standard Rate, Name).
         [Theory]
-        [InlineData(29, MPPFieldType.MPPDuration)]
-        [InlineData(0, MPPFieldType.MPPWork)]
-        [InlineData(5, MPPFieldType.MPPCost)]
-        [InlineData(36, MPPFieldType.MPPDate)]
-        [InlineData(32, MPPFieldType.MPPPercent)]
-        [InlineData(301, MPPFieldType.MPPBool)]
-        [InlineData(546, MPPFieldType.MPPCost)]
-        [InlineData(549, MPPFieldType.MPPDuration)]
-        [InlineData(591, MPPFieldType.MPPWork)]
-        [InlineData(1330, MPPFieldType.MPPDate)]
-        [InlineData(1331, MPPFieldType.MPPDuration)]
-        [InlineData(14, MPPFieldType.Text)]
-        public void FieldType_OfTaskFields(int field, MPPFieldType type)
+        [InlineData(false, 29, MPPFieldType.MPPDuration)]
+        [InlineData(false, 0, MPPFieldType.MPPWork)]
+        [InlineData(false, 5, MPPFieldType.MPPCost)]
+        [InlineData(false, 36, MPPFieldType.MPPDate)]
+        [InlineData(false, 32, MPPFieldType.MPPPercent)]
+        [InlineData(false, 301, MPPFieldType.MPPBool)]
+        [InlineData(false, 546, MPPFieldType.MPPCost)]
+        [InlineData(false, 549, MPPFieldType.MPPDuration)]
+        [InlineData(false, 591, MPPFieldType.MPPWork)]
+        [InlineData(false, 1330, MPPFieldType.MPPDate)]
+        [InlineData(false, 1331, MPPFieldType.MPPDuration)]
+        [InlineData(false, 14, MPPFieldType.Text)]
+        [InlineData(true, 6, MPPFieldType.MPPCost)]
+        [InlineData(true, 1, MPPFieldType.Text)]
+        public void FieldType_OfTaskAndResourceFields(bool resource, int field, MPPFieldType type)
         {
-            Assert.Equal(type, GetFieldType.Task(field));
-        }
-
-        [Theory]
-        [InlineData(6, MPPFieldType.MPPCost)]
-        [InlineData(1, MPPFieldType.Text)]
-        public void FieldType_OfResourceFields(int field, MPPFieldType type)
-        {
-            Assert.Equal(type, GetFieldType.Resource(field));
-        }
-
-        [Theory]
-        [InlineData(29, "2.5 days")]
-        [InlineData(106, "12.5")]
-        [InlineData(72, "Yes")]
-        [InlineData(24, "True")]
-        [InlineData(265, "2027-01-05 10:00")]
-        [InlineData(17, "Must Start On")]
-        [InlineData(1119, "40%")]
-        public void FieldText_ReadsBackThroughSetField(int field, string text)
-        {
-            MPPFile file = NewFile();
-            Task from = file.AddTask(null);
-            Task to = file.AddTask(null);
-
-            from.SetField(field, text);
-            string copied = from.GetTaskFieldText(field, 0, file.Lang);
-            to.SetField(field, copied);
-
-            Assert.Equal(text, copied);
-            Assert.Equal(copied, to.GetTaskFieldText(field, 0, file.Lang));
+            Assert.Equal(type, resource ? GetFieldType.Resource(field) : GetFieldType.Task(field));
         }
     }
 }

@@ -12,7 +12,6 @@ namespace ValdeTra.Mpp
         MPPDuration,
         MPPDate,
         MPPPercent,
-        MPPUnits,
         MPPBool
     }
 }

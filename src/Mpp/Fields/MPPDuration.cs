@@ -131,11 +131,12 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// value in units as tenths of a minute.
+        /// value in units as tenths of a minute, rounded so that a length printed with all its
+        /// digits (a third of a day, "0.3333333333333333333333333333 days") reads back the same.
         /// </summary>
         internal static double FromUnits(decimal value, TimeUnitsEnum units)
         {
-            return (double)(value * (decimal)TenthsPerUnit[(int)units]);
+            return (double)Math.Round(value * (decimal)TenthsPerUnit[(int)units], 10);
         }
 
         /// <summary>

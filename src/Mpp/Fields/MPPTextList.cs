@@ -90,8 +90,9 @@ namespace ValdeTra.Mpp
             }
             Resource res = FindResource(file, item.name);
             string label = spec == null ? "" : spec.TrimStart("0123456789.,".ToCharArray()).Trim();
-            item.unitName = res != null ? res.MaterialLabel : label;
             item.isWork = res != null ? res.Type.ResourceType == MPPResourceTypeEnum.WORK : label.Length == 0 || label == "%";
+            // The "%" of a work entry is no material label.
+            item.unitName = item.isWork ? "" : res != null ? res.MaterialLabel : label;
             if (spec != null)
             {
                 Lang lang = file?.Lang ?? Lang.English;

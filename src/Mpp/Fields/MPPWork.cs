@@ -4,8 +4,8 @@ namespace ValdeTra.Mpp
 {
     /// <summary>
     /// A work value: MppValue in tenths of a minute, Work in the units of Type. Its text reads
-    /// like a duration's ("16h", "2 days"); a bare number is hours. A material resource's work
-    /// is a quantity labelled ResourceMaterialLabel ("5 kg").
+    /// like a duration's ("16h", "2 days" = 16 hours); a bare number is hours. A material
+    /// resource's work is a quantity labelled ResourceMaterialLabel ("5 kg").
     /// </summary>
     public class MPPWork : MPPField
     {
@@ -20,9 +20,10 @@ namespace ValdeTra.Mpp
             decimal work;
             bool estimated;
             correct = MPPDuration.TryParse(file, value, ref type, out work, out estimated);
-            Type = type;
-            Work = work;
             MppValue = MPPDuration.FromUnits(work, type);
+            // Held in hours whatever unit it is typed in: the callers compare and divide the Work
+            // of different values (actual over planned work, remaining against work).
+            ChangeUnits(TimeUnitsEnum.HOURS);
         }
 
         /// <summary>

@@ -17,7 +17,6 @@ namespace ValdeTra.Mpp
 
         public MPPFile ParentFile { get; set; }
         public int UniqueID { get; set; }
-        public int ID { get; set; }
         public string Name { get; set; }
         public MPPResourceType Type { get; set; } = new MPPResourceType(MPPResourceTypeEnum.WORK);
         public string Initials { get; set; } = "";

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ValdeTra.src.mpp.Agile;
 using ValdeTra.Support.Collections;
+using ValdeTra.support.SharedMPPFieldTypes;
 using Accessor = (System.Func<ValdeTra.Mpp.Task, object> Get, System.Action<ValdeTra.Mpp.Task, object> Set);
 
 namespace ValdeTra.Mpp
@@ -92,12 +93,6 @@ namespace ValdeTra.Mpp
             { 0x7001, (t => t.Collapsed, (t, v) => t.Collapsed = (bool)v) }
         };
 
-        private static readonly HashSet<int> s_Flags = new HashSet<int>(Ids(72, 81).Concat(Ids(292, 301)));
-
-        private static readonly HashSet<int> s_Dates = new HashSet<int>(new[] { 52, 53, 55, 56, 58, 59, 61, 62, 64, 65 }
-            .Concat(Ids(265, 274)).Concat(Ids(282, 291))
-            .Concat(Ids(1, 10).Select(BaselineStart)).Concat(Ids(1, 10).Select(b => BaselineStart(b) + 1)));
-
         public static object GetTaskPropertyValue(int field, Task task)
         {
             field = Canonical(field);
@@ -110,13 +105,13 @@ namespace ValdeTra.Mpp
             {
                 return task.ECF?[field];
             }
-            if (s_Flags.Contains(field))
+            // Unset flags and dates of the table read as No and as no date.
+            switch (GetFieldType.Task(field))
             {
-                return task.GetFlag(field);
-            }
-            if (s_Dates.Contains(field))
-            {
-                return task.GetDate(field);
+                case MPPFieldType.MPPBool:
+                    return task.GetFlag(field);
+                case MPPFieldType.MPPDate:
+                    return task.GetDate(field);
             }
             object value;
             task.m_FieldValues.TryGetValue(field, out value);
@@ -187,11 +182,6 @@ namespace ValdeTra.Mpp
             MPPNote note = value == null ? null : new MPPNote((string)value);
             task.m_Notes = note?.RTFText;
             task.m_notestext = note?.PlainText;
-        }
-
-        private static IEnumerable<int> Ids(int first, int last)
-        {
-            return Enumerable.Range(first, last - first + 1);
         }
     }
 }

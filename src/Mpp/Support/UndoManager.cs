@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// Records each edit of a field so that Undo() can restore it. An action keeps the field's
-    /// text from before the edit, and undoing sets that text again the way a user would.
+    /// Records each edit of a task field so that Undo() can restore it. An action keeps the
+    /// field's text from before the edit, and undoing sets that text again the way a user would.
     /// </summary>
     public class UndoManager
     {
@@ -19,18 +19,10 @@ namespace ValdeTra.Mpp
             {
                 return;
             }
-            UndoAction action = new UndoAction { Entity = entity, ClassType = classType, Field = field, BulkOperationGuid = bulkOperationGuid };
-            if (classType == ClassType.TASK)
-            {
-                Task task = (Task)entity;
-                action.Text = task.GetTaskFieldText(field, 0, task.ParentFile.Lang);
-            }
-            else
-            {
-                Resource resource = (Resource)entity;
-                action.Text = resource.GetResourceFieldText(field, 0, resource.ParentFile.Lang);
-            }
-            m_Actions.Add(action);
+            Task task = (Task)entity;
+            // The notes' text is plain; their RTF, which SetField takes as it is, keeps the formatting.
+            string text = field == Task.TASK_RTF_NOTES ? task.Notes : task.GetTaskFieldText(field, 0, task.ParentFile.Lang);
+            m_Actions.Add(new UndoAction { Task = task, Field = field, BulkOperationGuid = bulkOperationGuid, Text = text });
         }
 
         /// <summary>
@@ -52,14 +44,7 @@ namespace ValdeTra.Mpp
                 {
                     UndoAction action = m_Actions[m_Actions.Count - 1];
                     m_Actions.RemoveAt(m_Actions.Count - 1);
-                    if (action.ClassType == ClassType.TASK)
-                    {
-                        ((Task)action.Entity).SetField(action.Field, action.Text, true, true, null, true);
-                    }
-                    else
-                    {
-                        ((Resource)action.Entity).SetField(action.Field, action.Text);
-                    }
+                    action.Task.SetField(action.Field, action.Text, true, true, null, true);
                 }
                 while (bulkOperationGuid.HasValue && m_Actions.Count > 0 && m_Actions[m_Actions.Count - 1].BulkOperationGuid == bulkOperationGuid);
             }
@@ -71,8 +56,7 @@ namespace ValdeTra.Mpp
 
         private class UndoAction
         {
-            public object Entity;
-            public ClassType ClassType;
+            public Task Task;
             public int Field;
             public Guid? BulkOperationGuid;
             public string Text;

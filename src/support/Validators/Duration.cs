@@ -1,6 +1,3 @@
-using System;
-using System.Globalization;
-
 namespace ValdeTra.support.Validators
 {
     /// <summary>
@@ -15,17 +12,6 @@ namespace ValdeTra.support.Validators
         {
             Value = value;
             TimeUnits = timeUnits;
-        }
-
-        /// <summary>
-        /// The number in the current culture (the validators read it so) and its label, singular
-        /// for 1, e.g. "2 weeks"; a number typed without a unit stands alone.
-        /// </summary>
-        public override string ToString()
-        {
-            string label = Math.Abs(Value) == 1 ? TimeUnits.Singular : TimeUnits.Plural;
-            string number = Value.ToString(CultureInfo.CurrentCulture);
-            return label == null ? number : number + " " + label;
         }
     }
 }

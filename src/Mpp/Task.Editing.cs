@@ -260,8 +260,10 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// Interrupts the work from start to finish; the work after it, and later splits, move
-        /// on by the split's length, which is returned. A split outside the work, or inside
-        /// another split, is refused with zero.
+        /// on by the split's length. Returned is the split's length taken from the working time
+        /// up to the old finish (negative), by which a fixed-duration task's duration changes so
+        /// that its finish stays. A split outside the work, or inside another split, is refused
+        /// with zero.
         /// </summary>
         internal TimeSpan AddSplit(DateTime start, DateTime finish)
         {
@@ -282,7 +284,7 @@ namespace ValdeTra.Mpp
             m_splits.Add(split);
             m_splits.Sort((a, b) => a.fromStart.CompareTo(b.fromStart));
             UpdateSplits();
-            return split.Span();
+            return split.Span().Negate();
         }
 
         /// <summary>

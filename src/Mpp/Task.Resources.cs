@@ -123,6 +123,10 @@ namespace ValdeTra.Mpp
             }
             m_RemainingWork = NewWork(Math.Max(0, m_Work.MppValue - m_ActualWork.MppValue));
             m_Cost = new MPPCost(m_parentfile, cost);
+            // The cost of the part done (a summary's is its subtasks'); the rest remains.
+            decimal actualCost = IsSummary ? m_children.Sum(t => t.m_ActualCost.Cost) : cost * m_PercentComplete.Percent / 100;
+            m_ActualCost = new MPPCost(m_parentfile, actualCost);
+            m_RemainingCost = new MPPCost(m_parentfile, cost - actualCost);
         }
 
         /// <param name="units">100 = full time; -1 with no resource makes the placeholder that

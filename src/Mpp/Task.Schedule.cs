@@ -19,12 +19,13 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// The date span after date (before it when negative): clock time when elapsed, else
-        /// working time on the calendar. With exact the span is the task's own work, which its
-        /// splits interrupt; a lag after a predecessor (not exact) is not.
+        /// working time on the calendar. With exact the span is the task's own duration: clock
+        /// time when that is in elapsed units, else work that its splits interrupt; a lag after a
+        /// predecessor (not exact) is not.
         /// </summary>
         internal DateTime getDate(MPXCalendar calendar, DateTime date, TimeSpan span, bool elapsed, bool exact = false)
         {
-            return elapsed ? date + span : calendar.getDate(date, span, exact ? m_splits : null);
+            return elapsed || (exact && m_Duration.IsElapsed()) ? date + span : calendar.getDate(date, span, exact ? m_splits : null);
         }
 
         /// <summary>
@@ -54,12 +55,13 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// The working time from the start to date, less the splits, in the units of the
-        /// duration.
+        /// The working time from the start to date, less the splits (clock time for an elapsed
+        /// duration), in the units of the duration.
         /// </summary>
         public MPPDuration GetDurationTo(DateTime date)
         {
-            MPPDuration duration = new MPPDuration(m_parentfile, GetCalendar().getDuration(m_Start.Date, date, m_splits));
+            TimeSpan span = m_Duration.IsElapsed() ? date - m_Start.Date : GetCalendar().getDuration(m_Start.Date, date, m_splits);
+            MPPDuration duration = new MPPDuration(m_parentfile, span);
             duration.ChangeUnits(m_Duration.Type);
             return duration;
         }

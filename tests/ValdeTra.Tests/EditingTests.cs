@@ -75,6 +75,17 @@ namespace ValdeTra.Tests
             AssertDates(a, Jan(4, 8), Jan(6, 17));
         }
 
+        // Without its date a Must Finish On cannot be scheduled: the edit is undone.
+        [Fact]
+        public void MustFinishOnWithoutDate_IsRefused()
+        {
+            var file = NewProject();
+            Task a = Add(file, "A", "3d");
+            Assert.False(a.SetField(17, "Must Finish On"));
+            Assert.Equal(ConstraintTypeEnum.AS_SOON_AS_POSSIBLE, a.ConstraintType.Type);
+            AssertDates(a, Jan(4, 8), Jan(6, 17));
+        }
+
         [Fact]
         public void TaskSettings_FollowTheirRules()
         {
@@ -175,6 +186,11 @@ namespace ValdeTra.Tests
             Assert.Equal(25M, z.PercentComplete.Percent);
             Assert.Equal(0M, y.PercentComplete.Percent);
             Assert.Equal(25M, s.PercentComplete.Percent);
+
+            // Done, the summary is no longer critical.
+            Assert.True(s.Critical.Bool);
+            s.SetField(32, "100%");
+            Assert.False(s.Critical.Bool);
         }
 
         [Fact]
@@ -355,6 +371,14 @@ namespace ValdeTra.Tests
             Assert.Single(a.Splits);
             AssertDates(a, Jan(4, 8), Jan(7, 17));
             Assert.Equal(3, Days(a.Duration));
+
+            // A fixed-duration task keeps its finish; the split takes a day of its duration.
+            Task b = Add(file, "B", "3d");
+            b.SetField(128, "Fixed Duration");
+            b.SetField(100, "2027-01-05 08:00");
+            b.SetField(99, "2027-01-06 08:00");
+            AssertDates(b, Jan(4, 8), Jan(6, 17));
+            Assert.Equal(2, Days(b.Duration));
         }
     }
 }

@@ -262,6 +262,9 @@ namespace ValdeTra.Tests
             Assert.Equal(typeof(MPPDuration), clone.GetTaskFieldType(29));
             Assert.Equal(typeof(int), clone.GetTaskFieldType(23));
             Assert.Equal(typeof(object), clone.GetTaskFieldType(54));
+            // The clone's values are its own: moving its start leaves the source's alone.
+            clone.Start.Date = clone.Start.Date.AddDays(7);
+            Assert.Equal("2027-01-04 08:00", task.GetTaskFieldText(35, 0, task.ParentFile.Lang));
         }
 
         private static List<Task> TasksWithText1(MPPFile file, params string[] texts)

@@ -72,6 +72,10 @@ namespace ValdeTra.Tests
             Assert.Equal(320M, b.Cost.Cost);
             Assert.Equal(36, Hours(s.Work), 6);
             Assert.Equal(620M, s.Cost.Cost);
+            // Half done: half of A's cost is actual, and the summary's actual cost is its subtasks'.
+            a.SetField(32, "50%");
+            Assert.Equal((150M, 150M), (a.ActualCost.Cost, a.RemainingCost.Cost));
+            Assert.Equal((150M, 470M), (s.ActualCost.Cost, s.RemainingCost.Cost));
         }
 
         // Unknown names become resources of the file: "Zed[100%]" a work resource (full time

@@ -134,6 +134,37 @@ namespace ValdeTra.Tests
             Assert.Equal(Jan(12, 17), file.ProjectHeader.FinishDate);
         }
 
+        // Elapsed days are clock time: 3 from Mon 08:00 end Thu 08:00, and Mon 08:00 to Fri 17:00
+        // is 105 h, 4.375 edays.
+        [Fact]
+        public void ElapsedDurationRunsOnClockTime()
+        {
+            MPPFile file = NewProject();
+            Task a = Add(file, "A", "3ed");
+            Task b = Add(file, "B", "1d");
+            b.SetField(47, a.ID.ToString());
+
+            AssertDates(a, Jan(4, 8), Jan(7, 8));
+            AssertDates(b, Jan(7, 8), Jan(7, 17));
+
+            a.SetField(36, "2027-01-08");
+            Assert.Equal(4.375M, a.Duration.Duration);
+            AssertDates(a, Jan(4, 8), Jan(8, 17));
+        }
+
+        // Inactive C ends after A but moves neither the project finish nor A's slack.
+        [Fact]
+        public void InactiveTaskDoesNotMoveTheProjectFinish()
+        {
+            MPPFile file = NewProject();
+            Task a = Add(file, "A", "3d");
+            Add(file, "C", "5d").SetField(1279, "No");
+
+            Assert.Equal(Jan(6, 17), file.ProjectHeader.FinishDate);
+            Assert.Equal(0M, a.TotalSlack.Duration);
+            Assert.True(a.Critical.Bool);
+        }
+
         [Fact]
         public void AddTaskKeepsRowOrderIdsOutlineAndWbs()
         {

@@ -34,19 +34,20 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// The working days from the day of date on, forward (step 1) or back (step -1), up to
-        /// the end of DateTime's range; a walk past it gives DateTime.MaxValue or MinValue.
+        /// The working days from the day of date on, forward (step 1) or back (step -1). Forward
+        /// they end with DateTime's range, so a walk from MaxValue (a late date no successor has
+        /// set yet) gives MaxValue again; back, a walk before MinValue (no date, e.g. a Must
+        /// Finish On without its date) throws, and the edit that needs it is undone.
         /// </summary>
         private static IEnumerable<DateTime> WorkingDays(DateTime date, int step)
         {
-            DateTime last = step > 0 ? DateTime.MaxValue.Date : DateTime.MinValue;
             for (DateTime day = date.Date; ; day = day.AddDays(step))
             {
                 if (IsWorkingDay(day))
                 {
                     yield return day;
                 }
-                if (day == last)
+                if (step > 0 && day == DateTime.MaxValue.Date)
                 {
                     yield break;
                 }
@@ -88,7 +89,7 @@ namespace ValdeTra.Mpp
                     }
                 }
             }
-            return DateTime.MinValue;
+            throw new ArgumentOutOfRangeException(nameof(date));
         }
 
         /// <summary>
@@ -154,7 +155,7 @@ namespace ValdeTra.Mpp
                     left -= to - from;
                 }
             }
-            return forward ? DateTime.MaxValue : DateTime.MinValue;
+            return DateTime.MaxValue;
         }
 
         /// <summary>

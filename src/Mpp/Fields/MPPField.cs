@@ -24,6 +24,14 @@ namespace ValdeTra.Mpp
             get { return m_file?.Lang ?? Lang.English; }
         }
 
+        /// <summary>
+        /// A value of its own with the same contents.
+        /// </summary>
+        internal MPPField Copy()
+        {
+            return (MPPField)MemberwiseClone();
+        }
+
         public override string ToString()
         {
             return ToText(FileLang);

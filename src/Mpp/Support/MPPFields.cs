@@ -118,9 +118,17 @@ namespace ValdeTra.Mpp
             return value;
         }
 
+        /// <summary>
+        /// Sets the field of task to value; a typed value is stored as a copy of its own, so that
+        /// a task cloned through here shares no value with its source.
+        /// </summary>
         public static void SetTaskPropertyValue(int field, Task task, object value)
         {
             field = Canonical(field);
+            if (value is MPPField typed)
+            {
+                value = typed.Copy();
+            }
             Accessor named;
             if (s_Named.TryGetValue(field, out named))
             {

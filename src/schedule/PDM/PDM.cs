@@ -12,8 +12,8 @@ namespace ValdeTra.src.schedule.PDM
     {
         /// <summary>
         /// Schedules every task of the file: early dates forward, the project finish, late dates
-        /// backward, as-late-as-possible tasks, slacks and the critical path, scheduled dates
-        /// (of manual tasks too), work and cost, summary roll-ups and, when asked, earned value.
+        /// backward, as-late-as-possible tasks, scheduled dates (of manual tasks too), work and
+        /// cost, summary roll-ups, slacks and the critical path and, when asked, earned value.
         /// </summary>
         public static void CalculateProject(MPPFile file, bool calculateEarnedValue)
         {
@@ -25,7 +25,8 @@ namespace ValdeTra.src.schedule.PDM
             List<Task> backward = Order(tasks, t => t.ChildTasks.Concat(Linked(t, false)));
 
             Task.SetEarlyDatesPDM(file, forward);
-            file.ProjectHeader.FinishDate = tasks.Max(t => t.EarlyFinish.Date);
+            // Inactive tasks do not move the project finish, as they do not move their summaries'.
+            file.ProjectHeader.FinishDate = tasks.Where(t => t.IsActive).Max(t => t.EarlyFinish.Date);
 
             // The backward pass only moves late dates earlier, from "none yet".
             foreach (Task task in tasks)
@@ -36,12 +37,6 @@ namespace ValdeTra.src.schedule.PDM
             // An as-late-as-possible task after another one starts after that one's late finish.
             Task.SetEarlyDatesPDM_ALAP(file, forward);
 
-            foreach (Task task in forward)
-            {
-                task.ComputeSlacks();
-                // A finished task is no longer critical (SetLateDatesPDM cleared it).
-                task.Critical.Bool = task.TotalSlack.MppValue <= 0 && task.ActualFinish.Date == DateTime.MinValue;
-            }
             // A manual task reads the scheduled start of its manual summary, an automatic
             // summary the scheduled dates of its subtasks. Work, cost and timephased data follow
             // the new dates; summaries add up their subtasks'.
@@ -58,6 +53,13 @@ namespace ValdeTra.src.schedule.PDM
             foreach (Task task in forward.Where(t => t.Summary.Bool))
             {
                 task.CalculateSummaryPDM(false);
+            }
+            // After the roll-up, so that a summary's slack and critical flag see its own progress.
+            foreach (Task task in forward)
+            {
+                task.ComputeSlacks();
+                // A finished task is no longer critical (SetLateDatesPDM cleared it).
+                task.Critical.Bool = task.TotalSlack.MppValue <= 0 && task.ActualFinish.Date == DateTime.MinValue;
             }
             if (calculateEarnedValue)
             {

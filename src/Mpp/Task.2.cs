@@ -383,10 +383,6 @@ namespace ValdeTra.Mpp
                 DateTime PStart = new DateTime(PS.Year, PS.Month, PS.Day, 0, 0, 0);
                 MPPDuration PDuration = ProgressLineStart.Duration(mView.ProgressLines.ProgressLinesRelationTo.Value);
                 Decimal percent = 0;
-                if (mDate.Day + 1 > 31)
-                {
-                    return 0.0;
-                }
                 // The day count includes mDate itself, so a date equal to the start date counts as
                 // 1 day.
                 TimeSpan days = mDate.Date.AddDays(1.0) - PStart;

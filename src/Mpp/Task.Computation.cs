@@ -375,7 +375,7 @@ namespace ValdeTra.Mpp
             if (succ.ToString() == m_Successors.ToString())
                 return false;
 
-            if (m_parentfile.CheckForCicles(task, this))
+            if (m_parentfile.CheckForCicles(this, task))
                 return false;
 
             return true;

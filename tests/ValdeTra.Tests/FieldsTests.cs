@@ -244,12 +244,15 @@ namespace ValdeTra.Tests
         [Fact]
         public void CloneTask_CopiesFields_AndGetTaskFieldTypeAnswers()
         {
-            Task task = Add(NewProject(), "A");
+            MPPFile file = NewProject();
+            Add(file, "P");
+            Task task = Add(file, "A");
             task.SetField(29, "3d");
+            task.SetField(47, "1");
             task.SetField(51, "t");
             task.SetField(87, "7");
             task.SetField(482, "2027-01-05");
-            int[] fields = { 14, 29, 35, 36, 51, 87, 482 };
+            int[] fields = { 14, 29, 35, 36, 47, 51, 87, 482 };
 
             Task clone = task.CloneTask();
 
@@ -264,7 +267,11 @@ namespace ValdeTra.Tests
             Assert.Equal(typeof(object), clone.GetTaskFieldType(54));
             // The clone's values are its own: moving its start leaves the source's alone.
             clone.Start.Date = clone.Start.Date.AddDays(7);
-            Assert.Equal("2027-01-04 08:00", task.GetTaskFieldText(35, 0, task.ParentFile.Lang));
+            Assert.Equal("2027-01-05 08:00", task.GetTaskFieldText(35, 0, task.ParentFile.Lang));
+            // So are its links.
+            task.SetField(47, "");
+            Assert.Equal("1", clone.GetTaskFieldText(47, 0, file.Lang));
+            Assert.Same(clone, clone.Predecessors.Single().ParentTask);
         }
 
         private static List<Task> TasksWithText1(MPPFile file, params string[] texts)

@@ -89,6 +89,22 @@ namespace ValdeTra.Tests
             Assert.Equal(finish, y, 6);
         }
 
+        // A grows to 4 days (Mon - Thu 17:00) and B moves to Fri - Mon 01-11 17:00: the bars follow.
+        [Fact]
+        public void BarsFollowTheCalculationAfterAnEdit()
+        {
+            Example(out Task a, out Task b, out _);
+
+            a.SetField(29, "4 days");
+
+            Task.SetDrawStartFinish(a, out double x, out double y, 35, 36, 20f, true);
+            Task.SetDrawStartFinish(b, out double bx, out double by, 35, 36, 20f, true);
+            Assert.Equal(20.0 / 3, x, 6);
+            Assert.Equal(20 * (3 + 17.0 / 24), y, 6);
+            Assert.Equal(20 * (4 + 8.0 / 24), bx, 6);
+            Assert.Equal(20 * (7 + 17.0 / 24), by, 6);
+        }
+
         [Theory]
         [InlineData(false, 5, 0, 0, 255)]
         [InlineData(true, 0x0080FF, 0, 128, 255)]
@@ -167,6 +183,7 @@ namespace ValdeTra.Tests
         [Theory]
         [InlineData(5, 1.1875 + 1.0 / 48)]
         [InlineData(2, -1.0)]
+        [InlineData(31, 1.1875 + 1.0 / 48)]
         public void GetMetricPercentCompleteForDateFollowsTheProgress(int day, double expected)
         {
             MPPFile file = Example(out Task a, out _, out _);

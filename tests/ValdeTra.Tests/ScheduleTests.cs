@@ -116,6 +116,24 @@ namespace ValdeTra.Tests
             Assert.Equal(Jan(6, 8), y.EarlyStart.Date);
         }
 
+        // Z, as late as possible, moves to Tue; W, its as-soon-as-possible successor, follows it.
+        [Fact]
+        public void SuccessorOfAMovedAsLateAsPossibleTaskFollowsIt()
+        {
+            MPPFile file = NewProject();
+            Add(file, "X", "3d");
+            Task z = Add(file, "Z", "1d");
+            Task w = Add(file, "W", "1d");
+            w.SetField(47, z.ID.ToString());
+
+            z.SetField(17, "As Late As Possible");
+
+            AssertDates(z, Jan(5, 8), Jan(5, 17));
+            AssertDates(w, Jan(6, 8), Jan(6, 17));
+            Assert.True(w.Critical.Bool);
+            Assert.Equal(Jan(6, 17), file.ProjectHeader.FinishDate);
+        }
+
         [Fact]
         public void ManualTaskKeepsItsDatesAndGetsScheduledOnesFromItsLinks()
         {
@@ -224,6 +242,21 @@ namespace ValdeTra.Tests
             Assert.Equal(MPPPredecessorExceptionType.CIRCULAR_DEPENDENCY, file.GetTaskCircularLinkingType(x, y));
             Assert.False(x.SetField(47, "99"));
             Assert.Empty(x.Predecessors);
+        }
+
+        // A -> B -> C: C before A closes a circle, A before C does not.
+        [Fact]
+        public void CanBeSuccessorOfRefusesACircle()
+        {
+            MPPFile file = NewProject();
+            Task a = Add(file, "A", "1d");
+            Task b = Add(file, "B", "1d");
+            Task c = Add(file, "C", "1d");
+            b.SetField(47, a.ID.ToString());
+            c.SetField(47, b.ID.ToString());
+
+            Assert.False(a.CanBeSuccessorOf(c));
+            Assert.True(c.CanBeSuccessorOf(a));
         }
 
         [Theory]

@@ -36,6 +36,16 @@ namespace ValdeTra.src.schedule.PDM
             Task.SetLateDatesPDM(file, backward);
             // An as-late-as-possible task after another one starts after that one's late finish.
             Task.SetEarlyDatesPDM_ALAP(file, forward);
+            // The other tasks after an as-late-as-possible one follow its scheduled (late) dates:
+            // the forward pass again over them, with those dates lent as its early dates.
+            List<Task> late = forward.Where(t => t.IsActive && !t.IsManual && !t.Summary.Bool && t.ConstraintType.Type == ConstraintTypeEnum.AS_LATE_AS_POSSIBLE).ToList();
+            List<(DateTime, DateTime)> early = late.Select(t => (t.EarlyStart.Date, t.EarlyFinish.Date)).ToList();
+            late.ForEach(t => (t.EarlyStart.Date, t.EarlyFinish.Date) = (t.LateStart.Date, t.LateFinish.Date));
+            Task.SetEarlyDatesPDM(file, forward.SkipWhile(t => !late.Contains(t)).Where(t => t.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE));
+            for (int i = 0; i < late.Count; i++)
+            {
+                (late[i].EarlyStart.Date, late[i].EarlyFinish.Date) = early[i];
+            }
 
             // A manual task reads the scheduled start of its manual summary, an automatic
             // summary the scheduled dates of its subtasks. Work, cost and timephased data follow
@@ -54,12 +64,14 @@ namespace ValdeTra.src.schedule.PDM
             {
                 task.CalculateSummaryPDM(false);
             }
-            // After the roll-up, so that a summary's slack and critical flag see its own progress.
+            // After the roll-up, so that a summary's slack and critical flag see its own progress;
+            // the Gantt bars follow the new dates.
             foreach (Task task in forward)
             {
                 task.ComputeSlacks();
                 // A finished task is no longer critical (SetLateDatesPDM cleared it).
                 task.Critical.Bool = task.TotalSlack.MppValue <= 0 && task.ActualFinish.Date == DateTime.MinValue;
+                task.SetMetrics(false, true);
             }
             if (calculateEarnedValue)
             {

@@ -74,6 +74,26 @@ namespace ValdeTra.Tests
             Assert.Equal(1M, a.Duration.Duration);
         }
 
+        [Theory]
+        [InlineData("ann@example.com", true)]
+        [InlineData("bob@example.com", false)]
+        public void ProtectedProject_ResourceGroupEmail_AllowsOnlyItsUsers(string email, bool allowed)
+        {
+            MPPFile file = NewProject();
+            Resource ann = AddResource(file, "Ann");
+            file.RestrictionManager.AllowEditFieldGroups.Add(new FieldGroupModel
+            {
+                Type = ClassType.RESOURCE,
+                FieldList = new List<int> { 1 },
+                AccessDataModel = new AccessDataModel { TeamMemberEmails = { "ann@example.com" } }
+            });
+            Protect(file);
+            CrossPlatformMethods.Email = email;
+
+            Assert.Equal(allowed, ann.SetField(1, "Zed"));
+            Assert.Equal(allowed ? "Zed" : "Ann", ann.Name);
+        }
+
         [Fact]
         public void UnlockedFieldGroup_AllowsItsFields_WrongPasswordUnlocksNothing()
         {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ValdeTra.src.support;
+using ValdeTra.support.RestrictProjectEditing.Model;
 
 namespace ValdeTra.Mpp
 {
@@ -50,6 +52,10 @@ namespace ValdeTra.Mpp
         /// </summary>
         public bool SetField(int field, string value, Guid? bulkFillGuid = null)
         {
+            if (ParentFile.RestrictionManager.AreAnyRestriction && ParentFile.RestrictionManager.GetAccessTypeForResourceField(CrossPlatformMethods.GetEmail(), field) != AccessType.Allowed)
+            {
+                return false;
+            }
             switch (field)
             {
                 case FIELD_NAME:

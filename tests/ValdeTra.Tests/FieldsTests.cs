@@ -223,6 +223,25 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void Undo_PutsBackTheConstraintAndTheSplits()
+        {
+            MPPFile file = NewProject();
+            Task task = Add(file, "A", "2d");
+            task.SetField(35, "2027-01-06");
+            file.undoManager.Undo();
+            Assert.Equal((ConstraintTypeEnum.AS_SOON_AS_POSSIBLE, DateTime.MinValue), (task.ConstraintType.Type, task.ConstraintDate.Date));
+            AssertDates(task, Jan(4, 8), Jan(5, 17));
+
+            task.SetField(29, "3d");
+            task.SetField(100, "2027-01-05 08:00");
+            task.SetField(99, "2027-01-06 08:00");
+            file.undoManager.Undo();
+            file.undoManager.Undo();
+            Assert.Empty(task.Splits);
+            AssertDates(task, Jan(4, 8), Jan(6, 17));
+        }
+
+        [Fact]
         public void EditThatThrows_IsUndone()
         {
             MPPFile file = NewProject();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValdeTra.src.schedule.PDM;
 
 namespace ValdeTra.Mpp
 {
@@ -53,7 +52,7 @@ namespace ValdeTra.Mpp
                     action.Task.m_ConstraintDate.Date = action.ConstraintDate;
                     action.Task.m_splits = action.Splits;
                     action.Task.UpdateSplits();
-                    PDM.CalculateProject(action.Task.ParentFile, true);
+                    action.Task.ParentFile.CalculateProject();
                 }
                 while (bulkOperationGuid.HasValue && m_Actions.Count > 0 && m_Actions[m_Actions.Count - 1].BulkOperationGuid == bulkOperationGuid);
             }

@@ -39,6 +39,7 @@ namespace ValdeTra.Mpp
                 return;
             }
             Guid? bulkOperationGuid = m_Actions[m_Actions.Count - 1].BulkOperationGuid;
+            MPPFile file = m_Actions[m_Actions.Count - 1].Task.ParentFile;
             bool paused = IsRegisteringPaused;
             IsRegisteringPaused = true;
             try
@@ -52,9 +53,10 @@ namespace ValdeTra.Mpp
                     action.Task.m_ConstraintDate.Date = action.ConstraintDate;
                     action.Task.m_splits = action.Splits;
                     action.Task.UpdateSplits();
-                    action.Task.ParentFile.CalculateProject();
                 }
                 while (bulkOperationGuid.HasValue && m_Actions.Count > 0 && m_Actions[m_Actions.Count - 1].BulkOperationGuid == bulkOperationGuid);
+                // Once, with every restored constraint and split in place.
+                file.CalculateProject();
             }
             finally
             {

@@ -38,13 +38,16 @@ namespace ValdeTra.src.schedule.PDM
             Task.SetEarlyDatesPDM_ALAP(file, forward);
             // The other tasks after an as-late-as-possible one follow its scheduled (late) dates:
             // the forward pass again over them, with those dates lent as its early dates.
-            List<Task> late = forward.Where(t => t.IsActive && !t.IsManual && !t.Summary.Bool && t.ConstraintType.Type == ConstraintTypeEnum.AS_LATE_AS_POSSIBLE).ToList();
-            List<(DateTime, DateTime)> early = late.Select(t => (t.EarlyStart.Date, t.EarlyFinish.Date)).ToList();
-            late.ForEach(t => (t.EarlyStart.Date, t.EarlyFinish.Date) = (t.LateStart.Date, t.LateFinish.Date));
-            Task.SetEarlyDatesPDM(file, forward.SkipWhile(t => !late.Contains(t)).Where(t => t.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE));
-            for (int i = 0; i < late.Count; i++)
+            Dictionary<Task, (DateTime, DateTime)> early = forward.Where(t => t.IsActive && !t.IsManual && !t.Summary.Bool && t.ConstraintType.Type == ConstraintTypeEnum.AS_LATE_AS_POSSIBLE)
+                .ToDictionary(t => t, t => (t.EarlyStart.Date, t.EarlyFinish.Date));
+            foreach (Task task in early.Keys)
             {
-                (late[i].EarlyStart.Date, late[i].EarlyFinish.Date) = early[i];
+                (task.EarlyStart.Date, task.EarlyFinish.Date) = (task.LateStart.Date, task.LateFinish.Date);
+            }
+            Task.SetEarlyDatesPDM(file, forward.SkipWhile(t => !early.ContainsKey(t)).Where(t => t.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE));
+            foreach (KeyValuePair<Task, (DateTime, DateTime)> pair in early)
+            {
+                (pair.Key.EarlyStart.Date, pair.Key.EarlyFinish.Date) = pair.Value;
             }
 
             // A manual task reads the scheduled start of its manual summary, an automatic

@@ -241,6 +241,42 @@ namespace ValdeTra.Tests
             AssertDates(task, Jan(4, 8), Jan(6, 17));
         }
 
+        // A 3d; B 2d after A; C 1d; D 4d on Res1. Each edit, undone once for each action it
+        // records, gives every task back: the other tasks an indent changes, the actual start and
+        // board status of an actual finish, a duration a split changed, and "no sprint".
+        [Fact]
+        public void Undo_GivesEveryTaskBackAsItWas()
+        {
+            var edits = new (Action<Task[]> Before, Action<Task[]> Edit, int Undos)[]
+            {
+                (t => { }, t => t[1].SetField(85, "2"), 1),
+                (t => { }, t => t[2].SetField(42, "2027-01-05"), 1),
+                (t => t[0].SetField(128, "Fixed Duration"), t => { t[0].SetField(100, "2027-01-05 08:00"); t[0].SetField(99, "2027-01-06 08:00"); }, 2),
+                (t => t[2].SetField(1408, "Yes"), t => t[2].SetField(1409, "Sprint 2"), 1),
+                (t => t[2].SetField(1408, "Yes"), t => t[2].SetField(1407, "Done"), 2),
+            };
+            int[] fields = { 0, 29, 35, 36, 41, 42, 47, 48, 49, 85, 1407, 1409 };
+            foreach (var (before, edit, undos) in edits)
+            {
+                MPPFile file = NewProject();
+                AddResource(file, "Res1");
+                Task[] tasks = { Add(file, "A", "3d"), Add(file, "B", "2d"), Add(file, "C", "1d"), Add(file, "D", "4d") };
+                tasks[1].SetField(47, "1");
+                tasks[3].SetField(49, "Res1");
+                before(tasks);
+                Func<string> texts = () => string.Join("|", tasks.SelectMany(t => fields.Select(f => t.GetTaskFieldText(f, 0, file.Lang))));
+                string expected = texts();
+
+                edit(tasks);
+                for (int i = 0; i < undos; i++)
+                {
+                    file.undoManager.Undo();
+                }
+
+                Assert.Equal(expected, texts());
+            }
+        }
+
         [Fact]
         public void EditThatThrows_IsUndone()
         {

@@ -185,7 +185,7 @@ namespace ValdeTra.Mpp
             }
             if ((mType & (long)StyleFilter.Task_With_Placeholder) == (long)StyleFilter.Task_With_Placeholder)
             {
-                if (mTask.HasPlaceholder) { return false; }
+                if (!mTask.HasPlaceholder) { return false; }
             }
             if ((mType & (long)StyleFilter.Task_Like_Placeholder) == (long)StyleFilter.Task_Like_Placeholder)
             {
@@ -224,10 +224,10 @@ namespace ValdeTra.Mpp
             }
             if ((mType & (long)StyleFilter.Task_Normal) == (long)StyleFilter.Task_Normal)
             {
-                // Task_Normal matches here when the task is a summary or milestone, is not a
-                // subproject and its UniqueID is not 0.
+                // Task_Normal matches here when the task is a summary or milestone, a subproject
+                // or has UniqueID 0: the tasks the show check takes as not normal.
                 if ((!mTask.Summary.Bool && !mTask.Milestone.Bool)
-                    || (mTask.IsSubproject || mTask.UniqueID == 0))
+                    && !(mTask.IsSubproject || mTask.UniqueID == 0))
                 { return false; }
             }
             if ((mType & (long)StyleFilter.Task_Milestone) == (long)StyleFilter.Task_Milestone)
@@ -260,7 +260,7 @@ namespace ValdeTra.Mpp
             }
             if ((mType & (long)StyleFilter.Task_External) == (long)StyleFilter.Task_External)
             {
-                if (mTask.ExternalTask.Bool) { return false; }
+                if (mTask.ExternalTask != null && mTask.ExternalTask.Bool) { return false; }
             }
             if ((mType & (long)StyleFilter.Task_Flag1) == (long)StyleFilter.Task_Flag1)
             {
@@ -387,7 +387,7 @@ namespace ValdeTra.Mpp
                 // 1 day.
                 TimeSpan days = mDate.Date.AddDays(1.0) - PStart;
                 int dias = days.Days;
-                if (dias < 0)
+                if (dias <= 0)
                 {
                     ret = -1.0;
                 }

@@ -228,8 +228,8 @@ namespace ValdeTra.Mpp {
                                     Task newParent = this.AboveSameLevel();
                                     Task aboveTask = this.AboveTask();
                                     Task oldParent = this.m_parent;
-                                    predecessors = newParent.Predecessors.GetListAsRelation().Cast<MPPRelation>().ToList();
-                                    successors = newParent.Successors.GetListAsRelation().Cast<MPPRelation>().ToList();
+                                    predecessors = newParent?.Predecessors.GetListAsRelation().Cast<MPPRelation>().ToList();
+                                    successors = newParent?.Successors.GetListAsRelation().Cast<MPPRelation>().ToList();
                                     if (ReferenceEquals(newParent, oldParent) || (newParent == null) || ReferenceEquals(aboveTask, oldParent) || (aboveTask == null) || newParent.IsSubproject) {
                                         break;
                                     }
@@ -600,7 +600,7 @@ namespace ValdeTra.Mpp {
                                     this.HyperlinkHref = this.HyperlinkAddress;
                                 }
                                 else {
-                                    this.HyperlinkHref = string.Empty;
+                                    this.HyperlinkHref = this.HyperlinkAddress;
                                 }
                                 if (this.HyperlinkSubAddress != string.Empty) {
                                     this.HyperlinkHref = this.HyperlinkHref + "#" + this.HyperlinkSubAddress;
@@ -866,6 +866,9 @@ namespace ValdeTra.Mpp {
                             }
                             index++;
                         }
+                        if (index == this.ParentFile.Sprints.Count) {
+                            return false;
+                        }
                         if (this.Sprint.UniqueId != sprint.UniqueId) {
                             this.Sprint = sprint;
                             this.SprintColumnOrderingId = 0.0;
@@ -883,6 +886,9 @@ namespace ValdeTra.Mpp {
                                 break;
                             }
                             index++;
+                        }
+                        if (index == this.ParentFile.BoardColumns.Count) {
+                            return false;
                         }
                         if (this.BoardStatus.UniqueId != column.UniqueId) {
                             this.BoardStatus = column;

@@ -182,7 +182,9 @@ namespace ValdeTra.Mpp
 
         public float GetBaselineRemainingCumulativeWork(DateTime start, DateTime finish)
         {
-            return (float)BaselineWork.Work - GetBaselineCumulativeWork(start, finish);
+            var baselineWork = new MPPWork(ParentFile, BaselineWork);
+            baselineWork.ChangeUnits(TimeUnitsEnum.HOURS);
+            return (float)baselineWork.Work - GetBaselineCumulativeWork(start, finish);
         }
 
         public float GetTimephasedField(TaskTimephasedFields field, DateTime fromDate, DateTime toDate)

@@ -275,11 +275,11 @@ namespace ValdeTra.Mpp
                     m_Estimated.Bool = m_Duration.Estimated;
                     // Progress is rescaled so the completed amount stays the same: new % = old % ×
                     // old / new. 50% of 10d becomes 25% of 20d. 50% of 10d cut to 4d gives 125%,
-                    // capped to 100 with the actual finish set to the new finish. An old duration
-                    // of zero resets progress to zero.
+                    // capped to 100 with the actual finish set to the new finish, as is a new
+                    // duration of zero. An old duration of zero resets progress to zero.
                     if (m_PercentComplete.Percent > 0)
                     {
-                        m_PercentComplete.Percent *= (decimal)(oldDuration.MppValue > 0 ? oldDuration.MppValue / newDuration.MppValue : 0);
+                        m_PercentComplete.Percent = newDuration.MppValue == 0 ? 100 : m_PercentComplete.Percent * (decimal)(oldDuration.MppValue > 0 ? oldDuration.MppValue / newDuration.MppValue : 0);
                         if (m_PercentComplete.Percent >= 100)
                         {
                             m_PercentComplete.Percent = 100;
@@ -692,7 +692,7 @@ namespace ValdeTra.Mpp
                 // entry would be.
                 mustUpdateTask |= SetFieldDuration(newDuration.ToString());
             }
-            decimal pc = (decimal)(actual.MppValue / newDuration.MppValue) * 100;
+            decimal pc = (decimal)(newDuration.MppValue > 0 ? actual.MppValue / newDuration.MppValue : 0) * 100;
             MPPPercent newPercentComplete = new MPPPercent(ParentFile, (decimal)pc);
             mustUpdateTask |= SetFieldPercentComplete(newPercentComplete);
             return mustUpdateTask;
@@ -764,7 +764,7 @@ namespace ValdeTra.Mpp
             {
                 mustUpdateTask |= SetFieldWork(newWork);
             }
-            decimal pc = (decimal)(actual.MppValue / newWork.MppValue) * 100;
+            decimal pc = (decimal)(newWork.MppValue > 0 ? actual.MppValue / newWork.MppValue : 0) * 100;
             if (pc != m_PercentWorkComplete.Percent)
             {
                 m_PercentWorkComplete.Percent = pc;

@@ -175,7 +175,7 @@ namespace ValdeTra.Mpp
             List<Task> tasks = new List<Task>();
             foreach (var childTask in ChildTasks)
             {
-                if (includePlaceholders || !childTask.HasPlaceholder || childTask.HasPlaceholder && childTask.ManualStartText == null && childTask.ManualStartText == null)
+                if (includePlaceholders || !childTask.HasPlaceholder || childTask.HasPlaceholder && childTask.ManualStartText == null && childTask.ManualFinishText == null)
                     tasks.Add(childTask);
                 tasks.AddRange(childTask.GetAllSubtasksPDM(includePlaceholders));
             }

@@ -53,15 +53,15 @@ namespace ValdeTra.Mpp
                         // Working time in the window is scaled by the period's peak. 8h in the
                         // window at a peak of 0.5 adds 4h.
                         duration += data.Calendar.GetIntersectionForWork(_start, _finish, data.Start, data.Finish).Duration * data.Peak;
-                        // Split gaps are subtracted once per overlapping period, with that
-                        // period's calendar and peak.
+                        // Split gaps are subtracted where they lie in both the window and the
+                        // period, with that period's calendar and peak.
                         if (substractSplits && m_ParentTask != null)
                         {
                             foreach (Task.Split split in m_ParentTask.m_splits)
                             {
                                 var splitStart = data.Calendar.getDate(m_ParentTask.Start, split.fromStart);
                                 var splitFinish = data.Calendar.getDate(m_ParentTask.Start, split.toFinish);
-                                duration -= data.Calendar.GetIntersectionForWork(_start, _finish, splitStart, splitFinish).Duration * data.Peak;
+                                duration -= data.Calendar.GetIntersectionForWork(_start > data.Start ? _start : data.Start, _finish < data.Finish ? _finish : data.Finish, splitStart, splitFinish).Duration * data.Peak;
                             }
                         }
                     }
@@ -85,7 +85,7 @@ namespace ValdeTra.Mpp
                 foreach (Task.Split split in m_ParentTask.m_splits) {
                     var splitStart = calendar.getDate(m_ParentTask.Start, split.fromStart);
                     var splitFinish = calendar.getDate(m_ParentTask.Start, split.toFinish);
-                    duration -= calendar.GetIntersectionForWork(_start, _finish, splitStart, splitFinish).Duration;
+                    duration -= calendar.GetIntersectionForWork(_start, _finish < actualFinish ? _finish : actualFinish, splitStart, splitFinish).Duration;
                 }
             }
             return new MPXDuration(duration);

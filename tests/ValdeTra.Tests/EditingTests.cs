@@ -167,6 +167,12 @@ namespace ValdeTra.Tests
 
             a.SetField(32, "0%");
             Assert.Equal(DateTime.MinValue, a.ActualStart.Date);
+
+            // Cut to no duration, a started task is a milestone that is done.
+            a.SetField(32, "50%");
+            Assert.True(a.SetField(29, "0d"));
+            Assert.True(a.Milestone.Bool);
+            Assert.Equal(100M, a.PercentComplete.Percent);
         }
 
         // 25% of 1 + 3 + 2 days is 1.5 days, given in start order: X (Mon), Z (Mon), Y (Tue, after X).
@@ -229,6 +235,12 @@ namespace ValdeTra.Tests
             a.SetField(28, "8d");
             Assert.Equal(8, Days(a.Duration));
             Assert.Equal(100M, a.PercentComplete.Percent);
+
+            // Nothing done and nothing to go: a milestone at 0%.
+            Task b = Add(file, "B", "4d");
+            Assert.True(b.SetField(31, "0d"));
+            Assert.True(b.Milestone.Bool);
+            Assert.Equal(0M, b.PercentComplete.Percent);
         }
 
         // An unassigned 4-day task works 32 h.
@@ -245,6 +257,12 @@ namespace ValdeTra.Tests
             a.SetField(4, "8h");
             Assert.Equal(16, Hours(a.Work));
             Assert.Equal(50M, a.PercentComplete.Percent);
+
+            Task b = Add(file, "B", "4d");
+            b.SetField(0, "32h");
+            Assert.True(b.SetField(4, "0h"));
+            Assert.Equal(0, Hours(b.Work));
+            Assert.Equal(0M, b.PercentComplete.Percent);
         }
 
         [Fact]

@@ -91,6 +91,9 @@ namespace ValdeTra.Tests
             Assert.Equal("http://a.com", task.Hyperlink);
             task.SetField(219, "Top");
             Assert.Equal("http://a.com#Top", task.HyperlinkHref);
+            task.SetField(219, "");
+            Assert.Equal("http://a.com", task.HyperlinkHref);
+            task.SetField(219, "Top");
             task.SetField(217, "Home");
             Assert.Equal("Home", task.GetTaskFieldText(217, 0, task.ParentFile.Lang));
             Assert.Equal("http://a.com", task.GetTaskFieldText(218, 0, task.ParentFile.Lang));
@@ -148,6 +151,14 @@ namespace ValdeTra.Tests
             Assert.Equal(4, task.BoardStatus.UniqueId);
             Assert.Equal(100M, task.PercentComplete.Percent);
             Assert.Equal("Done", other.GetTaskFieldText(1407, 0, file.Lang));
+
+            // A title that no sprint or column has changes nothing.
+            other.SetField(1409, "Sprint 1");
+            other.SetField(1407, "Next up");
+            Assert.False(other.SetField(1409, "Sprint 9"));
+            Assert.False(other.SetField(1407, "Nowhere"));
+            Assert.Equal(1, other.Sprint.UniqueId);
+            Assert.Equal(2, other.BoardStatus.UniqueId);
         }
 
         // Number1, Cost1, Start1, % Complete, and the words of constraint type, task type,
@@ -355,6 +366,16 @@ namespace ValdeTra.Tests
 
             file.undoManager.Undo();
             Assert.Equal("a,b,,,", Text1s(tasks));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task FillForSelection_FromNothing_ChangesNothing()
+        {
+            MPPFile file = NewProject();
+            List<Task> tasks = TasksWithText1(file, "a", "b");
+
+            await System.Threading.Tasks.Task.Run(() => FillManager.FillForSelection(file.ActiveViewData, new List<object>(), tasks.ToList<object>(), new List<int> { 51 }, FillType.Down)).WaitAsync(TimeSpan.FromSeconds(5));
+            Assert.Equal("a,b", Text1s(tasks));
         }
 
         [Fact]

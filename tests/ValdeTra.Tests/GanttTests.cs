@@ -71,6 +71,23 @@ namespace ValdeTra.Tests
             Assert.False(Task.CheckStyleGanttHide(a, flag));
         }
 
+        // A manual task whose start is typed as text has a placeholder; an unset external flag
+        // counts as not external.
+        [Fact]
+        public void PlaceholderAndExternalFilters()
+        {
+            Example(out Task a, out Task b, out _);
+            long placeholder = (long)StyleFilter.Task_With_Placeholder;
+            a.SetField(1280, "Manually Scheduled");
+            a.SetField(35, "soon");
+
+            Assert.True(Task.CheckStyleGanttShow(a, placeholder));
+            Assert.False(Task.CheckStyleGanttShow(b, placeholder));
+
+            b.ExternalTask = null;
+            Assert.True(Task.CheckStyleGanttHide(b, (long)StyleFilter.Task_External));
+        }
+
         // Metric days from Mon 00:00 at step 20: start 8/24 d -> 6.667, finish Wed 17:00 =
         // 2 17/24 d -> 54.167; 25% of 3 days = 6 h of work -> Mon 15:00 = 15/24 d -> 12.5. No
         // baseline leaves both ends NaN.

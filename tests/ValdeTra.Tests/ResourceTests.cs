@@ -198,6 +198,31 @@ namespace ValdeTra.Tests
             file.WriteTaskRecords();
 
             Assert.Equal(8, task.BaselineTPDList.GetDurationForInterval(Jan(4, 8), Jan(5, 17)).getDuration(MPPTimeUnit.HOURS), 6);
+
+            // Shown in days, the baseline work still leaves 20 - 8 hours.
+            task.BaselineWork.ChangeUnits(TimeUnitsEnum.DAYS);
+            Assert.Equal(12f, task.GetBaselineRemainingCumulativeWork(Jan(4, 8), Jan(5, 17)), 3);
+        }
+
+        // A (3d) split Tue 08:00 - Wed 08:00 works Mon, Wed and Thu. Its 8h done end Mon 17:00,
+        // before the split, which takes nothing off them. Laid as two periods around the split,
+        // the work loses nothing either.
+        [Fact]
+        public void SplitComesOffOnlyTheTimeItLiesIn()
+        {
+            MPPFile file = NewProject();
+            Task a = Add(file, "A", "3d");
+            a.SetField(2, "8h");
+            a.SetField(100, "2027-01-05 08:00");
+            a.SetField(99, "2027-01-06 08:00");
+
+            Assert.Equal(8f, a.GetCumulativeActualWork(Jan(4, 8), Jan(8, 17)), 3);
+
+            TPD period = a.TPDList[0];
+            a.TPDList.Clear();
+            a.TPDList.Add(new TPD { Start = Jan(4, 8), Finish = Jan(5, 8), Peak = 1, Calendar = period.Calendar });
+            a.TPDList.Add(new TPD { Start = Jan(6, 8), Finish = Jan(7, 17), Peak = 1, Calendar = period.Calendar });
+            Assert.Equal(24, a.TPDList.GetDurationForInterval(Jan(4, 8), Jan(8, 17), true).getDuration(MPPTimeUnit.HOURS), 6);
         }
 
         // A: Mon 08:00 - Fri 17:00, Bob at 10/h: 40h, cost 400. Baseline Mon-Fri, cost 500 (BAC).

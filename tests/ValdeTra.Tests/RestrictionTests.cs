@@ -55,6 +55,13 @@ namespace ValdeTra.Tests
             Assert.True(file.RestrictionManager.UnprotectProject("pw"));
             Assert.True(a.SetField(Name, "B"));
             Assert.Equal("B", a.Name);
+
+            // Protected by e-mails alone: no password opens it, nor a group without one.
+            file.RestrictionManager.AllowEditFieldGroups.Add(new FieldGroupModel { Type = ClassType.TASK, FieldList = { Duration }, AccessDataModel = new AccessDataModel { TeamMemberEmails = { "ann@example.com" } } });
+            file.RestrictionManager.ProtectProject(new AccessDataModel { TeamMemberEmails = { "lead@example.com" } });
+            Assert.False(file.RestrictionManager.UnlockTaskField(Duration, null));
+            Assert.False(file.RestrictionManager.UnprotectProject(null));
+            Assert.False(a.SetField(Name, "C"));
         }
 
         [Theory]
@@ -120,8 +127,9 @@ namespace ValdeTra.Tests
             MPPFile file = NewProject();
             Task a = Add(file, "A");
             Task b = Add(file, "B");
-            a.SetField(ResourceNames, "Ann");
-            a.ResourceAssignments.Single().Resource.EmailAddress = "ann@example.com";
+            a.SetField(ResourceNames, "Zed,Ann");
+            a.ResourceAssignments.Single(ra => ra.ResourceName == "Ann").Resource.EmailAddress = "ann@example.com";
+            a.ResourceAssignments.Single(ra => ra.ResourceName == "Zed").Resource.EmailAddress = null;
             Protect(file, editOnlyAssignedTask: true);
             CrossPlatformMethods.Email = "ann@example.com";
 

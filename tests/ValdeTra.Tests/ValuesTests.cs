@@ -268,6 +268,7 @@ namespace ValdeTra.Tests
 
             Assert.Equal(50f, new UnitsValidator(lang).GetValidatedUserInputForWork("50%"));
             Assert.Equal(5f, new UnitsValidator("kg", lang).GetValidatedUserInputForMaterial("5kg"));
+            Assert.Equal(5f, new UnitsValidator("m3", lang).GetValidatedUserInputForMaterial("5m3"));
             FormatException error = Assert.Throws<FormatException>(() => new UnitsValidator("kg", lang).GetValidatedUserInputForMaterial("5lb"));
             Assert.Equal(lang.ValueForKey("kUnits_ErrorMessage"), error.Message);
         }

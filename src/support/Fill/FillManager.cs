@@ -23,7 +23,7 @@ namespace ValdeTra.support.Fill
         /// </summary>
         public static void FillForSelection(ViewData viewData, List<object> entitiesToFillFrom, List<object> entitiesToFill, List<int> selectedFields, FillType type, Guid? bulkFillGuid = null, bool canCalculateProject = true)
         {
-            if (viewData == null || entitiesToFillFrom == null || entitiesToFill == null || selectedFields == null)
+            if (viewData == null || entitiesToFillFrom == null || entitiesToFillFrom.Count == 0 || entitiesToFill == null || selectedFields == null)
             {
                 return;
             }

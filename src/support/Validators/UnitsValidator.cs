@@ -38,14 +38,14 @@ namespace ValdeTra.support.Validators
             //lower cases the string
             input = input.ToLower();
 
-            //the digits in the string are filtered and saved in "temp"
+            //the leading digits of the string are filtered and saved in "temp"
             // the digits get removed from the input string
 
             var temp = "";
             int inputLenght = 0;
             while (inputLenght < input.Length)
             {
-                if (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(','))
+                if (inputLenght == 0 && (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(',')))
                 {
                     temp += input[inputLenght];
                     input = input.Remove(0, 1);
@@ -69,14 +69,14 @@ namespace ValdeTra.support.Validators
             //lower cases the string
             input = input.ToLower();
 
-            //the digits in the string are filtered and saved in "temp"
+            //the leading digits of the string are filtered and saved in "temp"
             // the digits get removed from the input string
 
             var temp = "";
             int inputLenght = 0;
             while (inputLenght < input.Length)
             {
-                if (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(','))
+                if (inputLenght == 0 && (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(',')))
                 {
                     temp += input[inputLenght];
                     input = input.Remove(0, 1);
@@ -85,7 +85,7 @@ namespace ValdeTra.support.Validators
                     inputLenght++;
             }
 
-            if ((temp != "") && (input.Equals(MaterialLabel) || input.Equals("")))
+            if ((temp != "") && (input.Equals(MaterialLabel?.ToLower()) || input.Equals("")))
                 return float.Parse(temp, CultureInfo.CurrentCulture);
 
             // inputed unit is incorrect -> exception is thrown -> the unit will be unchanged

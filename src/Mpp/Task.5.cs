@@ -182,9 +182,7 @@ namespace ValdeTra.Mpp
 
         public float GetBaselineRemainingCumulativeWork(DateTime start, DateTime finish)
         {
-            var baselineWork = new MPPWork(ParentFile, BaselineWork);
-            baselineWork.ChangeUnits(TimeUnitsEnum.HOURS);
-            return (float)baselineWork.Work - GetBaselineCumulativeWork(start, finish);
+            return (float)MPPDuration.ToUnits(BaselineWork.MppValue, TimeUnitsEnum.HOURS) - GetBaselineCumulativeWork(start, finish);
         }
 
         public float GetTimephasedField(TaskTimephasedFields field, DateTime fromDate, DateTime toDate)

@@ -49,7 +49,7 @@ namespace ValdeTra.support.RestrictProjectEditing
         /// </summary>
         public bool UnprotectProject(string password, string email = null)
         {
-            if (_model.ProjectAccessData.IsEmailInList(email) || (!string.IsNullOrEmpty(_model.ProjectAccessData.Password) && _model.ProjectAccessData.Password == password))
+            if (_model.ProjectAccessData.IsEmailInList(email) || _model.ProjectAccessData.MatchesPassword(password))
             {
                 _model.IsProtected = false;
                 _model.ProjectAccessData.Password = null;
@@ -82,7 +82,7 @@ namespace ValdeTra.support.RestrictProjectEditing
         {
             foreach (var fieldGroup in _model.AllowEditFieldGroups.Where(g => g.Type == ClassType.TASK))
             {
-                if (fieldGroup.FieldList.Contains(fieldId) && !string.IsNullOrEmpty(fieldGroup.AccessDataModel.Password) && fieldGroup.AccessDataModel.Password == password)
+                if (fieldGroup.FieldList.Contains(fieldId) && fieldGroup.AccessDataModel.MatchesPassword(password))
                 {
                     AddFieldsInTaskAllowedCache(fieldGroup.FieldList);
                     return true;
@@ -107,7 +107,7 @@ namespace ValdeTra.support.RestrictProjectEditing
         {
             foreach (var fieldGroup in _model.AllowEditFieldGroups.Where(g => g.Type == ClassType.RESOURCE))
             {
-                if (fieldGroup.FieldList.Contains(fieldId) && !string.IsNullOrEmpty(fieldGroup.AccessDataModel.Password) && fieldGroup.AccessDataModel.Password == password)
+                if (fieldGroup.FieldList.Contains(fieldId) && fieldGroup.AccessDataModel.MatchesPassword(password))
                 {
                     AddFieldsInResourceAllowedCache(fieldGroup.FieldList);
                     return true;

@@ -15,6 +15,14 @@ namespace ValdeTra.support.RestrictProjectEditing.Model
             return TeamMemberEmails.Any(teamMemberEmail => teamMemberEmail.ToLowerInvariant() == email.ToLowerInvariant());
         }
 
+        /// <summary>
+        /// Whether password is the one set; with none set, no password matches.
+        /// </summary>
+        public bool MatchesPassword(string password)
+        {
+            return !string.IsNullOrEmpty(Password) && Password == password;
+        }
+
         public bool IsEmpty => string.IsNullOrEmpty(Password) && TeamMemberEmails.Count == 0;
     }
 }

@@ -44,7 +44,6 @@ namespace ValdeTra.Mpp
         /// </summary>
         public static bool CheckStyleGanttShow(Task mTask, long mType)
         {
-            bool Ok = true;
             if ((mType & (long)StyleFilter.Task_Black) == (long)StyleFilter.Task_Black) { return false; }
             if ((mType & (long)StyleFilter.Task_Gray50) == (long)StyleFilter.Task_Gray50) { return false; }
             if ((mType & (long)StyleFilter.Task_Gray75) == (long)StyleFilter.Task_Gray75) { return false; }
@@ -203,7 +202,7 @@ namespace ValdeTra.Mpp
             if ((mType & 1125899906842624L) == 1125899906842624L) { return false; }
             // HideBar rejects the task whatever bits are set.
             if (mTask.HideBar.Bool) { return false; }
-            return Ok;
+            return true;
         }
 
         /// <summary>
@@ -213,7 +212,6 @@ namespace ValdeTra.Mpp
         /// </summary>
         public static bool CheckStyleGanttHide(Task mTask, long mType)
         {
-            bool Ok = true;
             if ((mType & (long)StyleFilter.Task_Critical) == (long)StyleFilter.Task_Critical)
             {
                 if (mTask.Critical.Bool) { return false; }
@@ -366,7 +364,7 @@ namespace ValdeTra.Mpp
             {
                 if (mTask.PlaceholderFinish) { return false; }
             }
-            return Ok;
+            return true;
         }
 
         /// <summary>
@@ -386,8 +384,8 @@ namespace ValdeTra.Mpp
                 // The day count includes mDate itself, so a date equal to the start date counts as
                 // 1 day.
                 TimeSpan days = mDate.Date.AddDays(1.0) - PStart;
-                int dias = days.Days;
-                if (dias <= 0)
+                int dayCount = days.Days;
+                if (dayCount <= 0)
                 {
                     ret = -1.0;
                 }
@@ -397,26 +395,25 @@ namespace ValdeTra.Mpp
                     // Percent of the duration elapsed by mDate. With a duration of 10 and 4 days,
                     // this is 40. A zero duration throws DivideByZeroException on decimal, which
                     // the catch below turns into 0.0.
-                    percent = new decimal(100) / PDuration.Duration * (decimal)dias;
+                    percent = new decimal(100) / PDuration.Duration * (decimal)dayCount;
 
 
                     // The elapsed percent is capped by the actual percent complete. With 40
                     // elapsed and 25 complete, 25 is used.
                     if (this.PercentComplete.Percent < percent) { percent = this.PercentComplete.Percent; }
-                    double ini = ProgressLineStart.MetricStart(mView.ProgressLines.ProgressLinesRelationTo.Value);
-                    double fin = (ProgressLineStart.MetricFinish(mView.ProgressLines.ProgressLinesRelationTo.Value) - ini);
+                    double metricStart = ProgressLineStart.MetricStart(mView.ProgressLines.ProgressLinesRelationTo.Value);
+                    double metricSpan = (ProgressLineStart.MetricFinish(mView.ProgressLines.ProgressLinesRelationTo.Value) - metricStart);
 
                     // Scales the start-to-finish span by the percent. A span of 8 at 25 percent
                     // gives an increment of 2.
-                    double dayincrement = (fin * (double)percent) / 100.0;
+                    double dayincrement = (metricSpan * (double)percent) / 100.0;
 
                     DateTime Date = ProgressLineStart.Start(mView.ProgressLines.ProgressLinesRelationTo.Value).Date.AddDays(dayincrement);
 
-                    double darunt = dayincrement;
                     // Adds the gap to the next working date, so the point moves forward off
                     // non-working time.
                     double workincrement = ParentFile.GetProjectCalendar().getNextWorkingDate(Date).Subtract(Date).TotalDays;
-                    dayincrement = darunt + workincrement;
+                    dayincrement += workincrement;
 
 
                     ret = dayincrement;
@@ -428,19 +425,19 @@ namespace ValdeTra.Mpp
 
         internal MPPPointF GetProgressLineStart(MPPFile mFile, DateTime mDate, ViewData mView, float mWidth, float mUnitSize)
         {
-            double tiempo;
+            double xOffset;
             if (!this.Milestone.Bool)
             {
-                tiempo = (this.GetMetricPercentCompleteForDate(mDate, mView) * (double)mWidth);
+                xOffset = (this.GetMetricPercentCompleteForDate(mDate, mView) * (double)mWidth);
             }
             else
             {
                 double d = ProgressLineStart.MetricStart(mView.ProgressLines.ProgressLinesRelationTo.Value) * (double)mWidth;
                 // Rounds d up to the next multiple of mUnitSize and drops any fraction. With a
                 // unit of 10, 25 becomes 30 and 20 stays 20.
-                tiempo = (double)(int)(((int)(d / (double)mUnitSize) + ((int)(d / (double)mUnitSize) == d / (double)mUnitSize ? 0 : 1)) * (double)mUnitSize);
+                xOffset = (double)(int)(((int)(d / (double)mUnitSize) + ((int)(d / (double)mUnitSize) == d / (double)mUnitSize ? 0 : 1)) * (double)mUnitSize);
             }
-            return new MPPPointF((float)(ProgressLineStart.Middle.X + tiempo), ProgressLineStart.Middle.Y);
+            return new MPPPointF((float)(ProgressLineStart.Middle.X + xOffset), ProgressLineStart.Middle.Y);
         }
 
         /// <summary>
@@ -452,7 +449,7 @@ namespace ValdeTra.Mpp
         {
             float mWidth = 100.0f;
 
-            int filactual = 0;
+            int row = 0;
 
             // Returns before touching any state when the view is missing, is not a Gantt chart or
             // has no bar styles.
@@ -475,7 +472,7 @@ namespace ValdeTra.Mpp
             this.LeftBarTextLength = this.RightBarTextLength = -1;
             foreach (BarStyleGanttChart mLoop in barStyles)
             {
-                if (mLoop.Style_Row != filactual) { continue; }
+                if (mLoop.Style_Row != row) { continue; }
                 if (!CheckStyleGantt(this, mLoop.Style_ShowForTasks, mLoop.Style_HideForTasks)) { continue; }
                 if ((mView.GLayout.AlwaysRollup && mView.GLayout.HideRollup && this.Summary.Bool && this.Collapsed)) { continue; }
                 // The 100 width only serves the test of whether a bar can be placed. The computed
@@ -547,16 +544,16 @@ namespace ValdeTra.Mpp
 
                 if ((mView.GLayout.AlwaysRollup && mView.GLayout.HideRollup && this.Summary.Bool && this.Collapsed)) { continue; }
 
-                double tiempo;
+                double xOffset;
 
                 if (this.Milestone.Bool)
                 {
                     // Milestones are placed at the row offset with no horizontal shift.
-                    tiempo = 0.0;
+                    xOffset = 0.0;
                 }
                 else
                 {
-                    tiempo = this.ProgressLineStart.MetricStart(mView.ProgressLines.ProgressLinesRelationTo.Value) * (double)mWidth;
+                    xOffset = this.ProgressLineStart.MetricStart(mView.ProgressLines.ProgressLinesRelationTo.Value) * (double)mWidth;
                 }
 
                 // The start is snapped down to a whole unit only with round bars, a bottom tier of
@@ -568,12 +565,12 @@ namespace ValdeTra.Mpp
                     {
                         if (this.Start.Date.Minute == mFile.DateTimeSettings.DefaultStartTimeAsDate.Minute)
                         {
-                            tiempo = ((int)(tiempo / mUnitSize)) * mUnitSize;
+                            xOffset = ((int)(xOffset / mUnitSize)) * mUnitSize;
                         }
                     }
                 }
                 // Y is the vertical middle of the bar.
-                mOffsetRet.X = mOffset.X + (int)tiempo; mOffsetRet.Y = mOffset.Y + (mView.GLayout.BarHeight / 2);
+                mOffsetRet.X = mOffset.X + (int)xOffset; mOffsetRet.Y = mOffset.Y + (mView.GLayout.BarHeight / 2);
                 ret = true;
                 break;
             }

@@ -69,10 +69,10 @@ namespace ValdeTra.Mpp
                 }
                 else if ((RemainingDuration.Duration == Duration.Duration) && (RemainingWork.Work == Work.Work) && !IsManual)
                 {
-                    IEnumerable<DateTime> childDateStrs = m_children.Where(task => (task.ActualStart != null && task.ActualStart.Date != DateTime.MinValue)).Select(t => t.ActualStart.Date);
-                    if (childDateStrs.Count() > 0)
+                    IEnumerable<DateTime> childActualStarts = m_children.Where(task => (task.ActualStart != null && task.ActualStart.Date != DateTime.MinValue)).Select(t => t.ActualStart.Date);
+                    if (childActualStarts.Count() > 0)
                     {
-                        ActualStart.Date = (childDateStrs.OrderBy(date => date.Ticks)).First();
+                        ActualStart.Date = (childActualStarts.OrderBy(date => date.Ticks)).First();
                     }
                     else
                     {
@@ -97,16 +97,16 @@ namespace ValdeTra.Mpp
                         ActualStart.Date = (DateTime)Start;
                 }
 
-                DateTime curDate1 = ActualStart.Date;
+                DateTime stopDate = ActualStart.Date;
                 // Stop is the earliest Stop among children that started on the same day as the
                 // summary, else the actual start. Resume always equals Stop.
-                IEnumerable<DateTime> childDateStrs1 = m_children.Where(task => (task.Stop != null && task.Stop.Date != DateTime.MinValue) && (task.ActualStart.Date == ActualStart.Date)).Select(t => t.Stop.Date);
-                if (childDateStrs1.Count() > 0)
+                IEnumerable<DateTime> childStops = m_children.Where(task => (task.Stop != null && task.Stop.Date != DateTime.MinValue) && (task.ActualStart.Date == ActualStart.Date)).Select(t => t.Stop.Date);
+                if (childStops.Count() > 0)
                 {
-                    curDate1 = childDateStrs1.Min();
+                    stopDate = childStops.Min();
                 }
 
-                m_Stop.Date = curDate1;
+                m_Stop.Date = stopDate;
                 m_Resume.Date = m_Stop.Date;
             }
 
@@ -478,7 +478,7 @@ namespace ValdeTra.Mpp
                 DateTime maxDate = EarlyFinish.Date;
                 TimeSpan dur = TimeSpan.FromMinutes(m_Duration.MppValue / 10);
 
-                bool hasFF = false;
+                bool useLinkDates = false;
                 bool useConstraintLogic = true;
                 bool isManualTask = IsManual;
 
@@ -573,35 +573,35 @@ namespace ValdeTra.Mpp
                     // placeholder parent. The nearest manual non-placeholder ancestor, or
                     // automatic ancestor with a non-placeholder predecessor, supplies the start
                     // floor. Finding one turns constraint logic off.
-                    Task isParent = ParentTask;
-                    Task foundPredTask = null;
-                    while (isParent != null)
+                    Task ancestor = ParentTask;
+                    Task drivingAncestor = null;
+                    while (ancestor != null)
                     {
-                        if (isParent.IsManual && !isParent.HasPlaceholder)
+                        if (ancestor.IsManual && !ancestor.HasPlaceholder)
                         {
-                            foundPredTask = isParent;
+                            drivingAncestor = ancestor;
                             useConstraintLogic = false;
                             break;
                         }
                         else
-                            if (!isParent.IsManual && isParent.Predecessors.Count() > 0)
+                            if (!ancestor.IsManual && ancestor.Predecessors.Count() > 0)
                         {
-                            foreach (var pred in isParent.Predecessors)
+                            foreach (var pred in ancestor.Predecessors)
                             {
-                                if (((MPPRelation)pred).RelTask.HasPlaceholder == false)
+                                if (pred.RelTask.HasPlaceholder == false)
                                 {
                                     useConstraintLogic = false;
-                                    foundPredTask = isParent;
+                                    drivingAncestor = ancestor;
                                     break;
                                 }
                             }
-                            if (foundPredTask != null) break;
+                            if (drivingAncestor != null) break;
                         }
-                        isParent = isParent.ParentTask;
+                        ancestor = ancestor.ParentTask;
                     }
-                    if ((foundPredTask != null) && (foundPredTask.EarlyStart.Date != DateTime.MinValue))
+                    if ((drivingAncestor != null) && (drivingAncestor.EarlyStart.Date != DateTime.MinValue))
                     {
-                        minDate = foundPredTask.EarlyStart.Date;
+                        minDate = drivingAncestor.EarlyStart.Date;
                     }
                     else
                     {
@@ -613,67 +613,67 @@ namespace ValdeTra.Mpp
 
                 // This walks up from this task through its ancestors. It looks for an active
                 // predecessor that is not a placeholder. Finding one on the walked task sets
-                // hasFF, and ComputeEarlyDatesPDM then takes the dates from the links. If every
+                // useLinkDates, and ComputeEarlyDatesPDM then takes the dates from the links. If every
                 // predecessor of a task is inactive, the walk jumps to that task's first
                 // predecessor. There, an active non-placeholder predecessor's Finish becomes the
-                // start. A manual task without predecessors ends the walk with hasFF false.
-                Task isPred = this;
-                hasFF = false;
-                bool isFilePred = false;
-                while (isPred != null)
+                // start. A manual task without predecessors ends the walk with useLinkDates false.
+                Task walkTask = this;
+                useLinkDates = false;
+                bool followedPredecessor = false;
+                while (walkTask != null)
                 {
-                    if (isPred.Predecessors.Count() > 0)
+                    if (walkTask.Predecessors.Count() > 0)
                     {
-                        bool isActualPred = false;
-                        foreach (MPPRelation rel in isPred.Predecessors)
+                        bool hasActivePredecessor = false;
+                        foreach (MPPRelation rel in walkTask.Predecessors)
                         {
                             if (rel.RelTask.IsActive)
                             {
-                                isActualPred = true;
+                                hasActivePredecessor = true;
                                 if (rel.RelTask.HasPlaceholder == false)
                                 {
-                                    if (isFilePred)
+                                    if (followedPredecessor)
                                     {
                                         minDate = rel.RelTask.Finish.Date;
                                         maxDate = getDate(calendar, minDate, dur, false, true);
-                                        hasFF = useConstraintLogic = false;
+                                        useLinkDates = useConstraintLogic = false;
                                     }
                                     else
                                     {
-                                        hasFF = true;
+                                        useLinkDates = true;
                                     }
                                     useConstraintLogic = false;
                                     break;
                                 }
                             }
                         }
-                        if (!isActualPred)
+                        if (!hasActivePredecessor)
                         {
-                            isFilePred = true;
-                            isPred = isPred.Predecessors[0].RelTask;
+                            followedPredecessor = true;
+                            walkTask = walkTask.Predecessors[0].RelTask;
                             continue;
                         }
                         else
                         {
-                            if (hasFF)
+                            if (useLinkDates)
                                 break;
                         }
                     }
                     else
                     {
-                        if (isPred.IsManual)
+                        if (walkTask.IsManual)
                         {
-                            hasFF = false;
+                            useLinkDates = false;
                             break;
                         }
                     }
-                    isPred = isPred.ParentTask;
+                    walkTask = walkTask.ParentTask;
                 }
                 if (!isManualTask && !Summary.Bool)
                 {
                     if (!isManualTask || HasPlaceholder)
                     {
-                        if (hasFF)
+                        if (useLinkDates)
                         {
                             // This overwrites useConstraintLogic with shouldRespectConstraint. It
                             // stays true only when no predecessor was counted. The summary floor
@@ -928,23 +928,23 @@ namespace ValdeTra.Mpp
                     if (!AllSubtasks.Any(t => t.ConstraintType.Type == ConstraintTypeEnum.AS_LATE_AS_POSSIBLE && !t.IsManual)) return;
 
 
-                    List<Task> firstTasks1 = AllSubtasks.Where(task => !task.PlaceholderStart && task.IsActive).ToList();
+                    List<Task> activeSubtasks = AllSubtasks.Where(task => !task.PlaceholderStart && task.IsActive).ToList();
 
                     // As-late-as-possible children contribute late dates and the rest early dates.
                     // The resulting range is written to both the late and early dates of the
                     // summary.
-                    IEnumerable<DateTime> firstTasks = firstTasks1.Select(task =>(task.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE) ? task.EarlyStart.Date : task.LateStart.Date).Where(date => date != DateTime.MinValue);
+                    IEnumerable<DateTime> startDates = activeSubtasks.Select(task =>(task.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE) ? task.EarlyStart.Date : task.LateStart.Date).Where(date => date != DateTime.MinValue);
 
-                    if (firstTasks.Count() > 0)
+                    if (startDates.Count() > 0)
                     {
-                        minDate = firstTasks.Min();
+                        minDate = startDates.Min();
                         m_LateStart.Date = minDate;
                     }
 
-                    IEnumerable<DateTime> lastTasks = firstTasks1.Select(task => (task.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE) ? task.EarlyFinish.Date : task.LateFinish.Date ).Where(date => date != DateTime.MinValue);
-                    if (lastTasks.Count() > 0)
+                    IEnumerable<DateTime> finishDates = activeSubtasks.Select(task => (task.ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE) ? task.EarlyFinish.Date : task.LateFinish.Date ).Where(date => date != DateTime.MinValue);
+                    if (finishDates.Count() > 0)
                     {
-                        maxDate = lastTasks.Max();
+                        maxDate = finishDates.Max();
                         m_LateFinish.Date = maxDate;
                     }
                 }
@@ -954,19 +954,19 @@ namespace ValdeTra.Mpp
 
                     // Only finish-to-start links from active, flagged tasks count. An
                     // as-late-as-possible predecessor contributes its late finish.
-                    IEnumerable<DateTime> earlyStartDates = m_Predecessors.ToList().Cast<MPPRelation>().
+                    IEnumerable<DateTime> earlyStartDates = m_Predecessors.ToList().
                         Where(r => ((r.Type == RelationEnum.FINISH_START) && r.RelTask.IsActive && r.RelTask.hasPredecessorALAP)).
                         Select(r =>
                              CoumputeEarlyStartPDM_FS(calendar, (r.RelTask.ConstraintType.Type == ConstraintTypeEnum.AS_LATE_AS_POSSIBLE ? r.RelTask.LateFinish : r.RelTask.EarlyFinish), r.Duration));
                     // Without such links, the dates stay as they are. The dates only ever move
                     // later.
                     if (earlyStartDates.Count() == 0) return;
-                    DateTime dt = earlyStartDates.Max();
+                    DateTime latestLinkedStart = earlyStartDates.Max();
 
-                    if (dt > minDate)
+                    if (latestLinkedStart > minDate)
                     {
                         TimeSpan dur = TimeSpan.FromMinutes(m_Duration.MppValue / 10);
-                        minDate = dt;
+                        minDate = latestLinkedStart;
                         maxDate = getDate(calendar, minDate, dur, false, true);
                         hasPredecessorALAP = true;
                     }

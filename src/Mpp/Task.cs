@@ -71,7 +71,7 @@ namespace ValdeTra.Mpp
 
 					// Stops when a task is its own visible parent, so a self-reference cannot loop
 					// forever. The task is hidden if any visible ancestor is collapsed.
-					while (_VisibleParentTask != null && (object)_VisibleParentTask != (object)_VisibleParentTask.VisibleParentTask)
+					while (_VisibleParentTask != null && _VisibleParentTask != _VisibleParentTask.VisibleParentTask)
 					{
 						if (_VisibleParentTask.Collapsed)
 						{
@@ -424,18 +424,18 @@ namespace ValdeTra.Mpp
 		/// </summary>
 		private DateTime AddDays(DateTime date, int days)
 		{
-			int add = days > 0 ? 1 : -1;
-			days *= add;
+			int direction = days > 0 ? 1 : -1;
+			days *= direction;
 			long tks = date.Ticks;
-			long adder = TimeSpan.TicksPerDay;
+			long ticksPerDay = TimeSpan.TicksPerDay;
 			for (int i = 0; i < days; i++)
 			{
-				tks += (adder * add);
+				tks += (ticksPerDay * direction);
 				int dow = MPXCalendar.GetDayOfWeekFromTicks(tks);
 				while (dow == (int)DayOfWeek.Saturday ||
 						dow == (int)DayOfWeek.Sunday)
 				{
-					tks += (adder * add);
+					tks += (ticksPerDay * direction);
 					dow = MPXCalendar.GetDayOfWeekFromTicks(tks);
 				}
 			}
@@ -572,11 +572,11 @@ namespace ValdeTra.Mpp
 				case 21:
 					if (mTask.FreeSlack != null)
 					{
-						MPPDuration m = new MPPDuration(mTask.ParentFile, mTask.FreeSlack);
+						MPPDuration freeSlack = new MPPDuration(mTask.ParentFile, mTask.FreeSlack);
 						// Converts to days before the int cast, so a fractional part of a day is
 						// dropped, e.g. 2.6 days becomes 2.
-						m.ChangeUnits(TimeUnitsEnum.DAYS);
-						mFinish = (mTask.AddDays(mTask.Finish.Date, (int)m.Duration) - mTask.EarliestStart).TotalDays;
+						freeSlack.ChangeUnits(TimeUnitsEnum.DAYS);
+						mFinish = (mTask.AddDays(mTask.Finish.Date, (int)freeSlack.Duration) - mTask.EarliestStart).TotalDays;
 					}
 					break;
 				case 22:
@@ -685,8 +685,7 @@ namespace ValdeTra.Mpp
 			{
 				FinishDate = mView.FinishDate;
 			}
-			TimeSpan t = FinishDate - mView.StartDate;
-			mFinish = t.TotalDays;
+			mFinish = (FinishDate - mView.StartDate).TotalDays;
 
 			if (!double.IsNaN(mStart)) mStart = mStart * mStep;
 			if (!double.IsNaN(mFinish))

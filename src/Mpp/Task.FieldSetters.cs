@@ -34,12 +34,12 @@ namespace ValdeTra.Mpp
             // back is not part of the return value.
             if (newActualFinish.Date == DateTime.MinValue) // reset actual finish
             {
-                DateTime newActualStart = ActualStart.Date;
+                DateTime oldActualStart = ActualStart.Date;
                 MPPPercent newPercentComplete = new MPPPercent(ParentFile, 0.0M);
                 mustUpdateTask |= SetFieldPercentComplete(newPercentComplete);
-                if (newActualStart != DateTime.MinValue)
+                if (oldActualStart != DateTime.MinValue)
                 {
-                    SetFieldActualStart(new MPPDate(this.ParentFile, newActualStart));
+                    SetFieldActualStart(new MPPDate(this.ParentFile, oldActualStart));
                 }
                 return mustUpdateTask;
             }
@@ -550,8 +550,7 @@ namespace ValdeTra.Mpp
             {
                 if (newPredecessors.Any(rel =>
                 {
-                    var relation = (MPPRelation)rel;
-                    return relation.Type != RelationEnum.FINISH_START && relation.Type != RelationEnum.START_START;
+                    return rel.Type != RelationEnum.FINISH_START && rel.Type != RelationEnum.START_START;
                 }))
                 {
                     throw new MPPPredecessorsException(MPPPredecessorExceptionType.SUMMARY_SF_FS_DEPENDENCY);
@@ -560,12 +559,12 @@ namespace ValdeTra.Mpp
             // Old links are removed from both sides before the new list is applied. The tasks they
             // pointed to are remembered so only newly linked tasks get their relation mode
             // updated.
-            List<Task> tasksToRemove = new List<Task>();
+            List<Task> previouslyLinkedTasks = new List<Task>();
             foreach (MPPRelation rel in m_Predecessors)
             {
                 MPPRelation reverseRel = rel.RelTask.Successors.RelationForTask(this);
                 rel.RelTask.Successors.remove(reverseRel);
-                tasksToRemove.Add(rel.RelTask);
+                previouslyLinkedTasks.Add(rel.RelTask);
             }
             m_Predecessors.removeAll();
 
@@ -603,7 +602,7 @@ namespace ValdeTra.Mpp
                 reverseRel.Type = rel.Type;
                 reverseRel.ParentTask = rel.RelTask;
                 rel.RelTask.Successors.add(reverseRel);
-                if (!tasksToRemove.Contains(rel.RelTask))
+                if (!previouslyLinkedTasks.Contains(rel.RelTask))
                 {
                     SetRelMode();
                     rel.RelTask.SetRelMode();
@@ -692,8 +691,8 @@ namespace ValdeTra.Mpp
                 // entry would be.
                 mustUpdateTask |= SetFieldDuration(newDuration.ToString());
             }
-            decimal pc = (decimal)(newDuration.MppValue > 0 ? actual.MppValue / newDuration.MppValue : 0) * 100;
-            MPPPercent newPercentComplete = new MPPPercent(ParentFile, (decimal)pc);
+            decimal percentComplete = (decimal)(newDuration.MppValue > 0 ? actual.MppValue / newDuration.MppValue : 0) * 100;
+            MPPPercent newPercentComplete = new MPPPercent(ParentFile, percentComplete);
             mustUpdateTask |= SetFieldPercentComplete(newPercentComplete);
             return mustUpdateTask;
         }
@@ -708,8 +707,8 @@ namespace ValdeTra.Mpp
             {
                 return false;
             }
-            MPPWork newWork = new MPPWork(ParentFile, newValue);
-            return SetFieldRemainingWork(newWork);
+            MPPWork newRemainingWork = new MPPWork(ParentFile, newValue);
+            return SetFieldRemainingWork(newRemainingWork);
         }
 
         /// <summary>
@@ -764,10 +763,10 @@ namespace ValdeTra.Mpp
             {
                 mustUpdateTask |= SetFieldWork(newWork);
             }
-            decimal pc = (decimal)(newWork.MppValue > 0 ? actual.MppValue / newWork.MppValue : 0) * 100;
-            if (pc != m_PercentWorkComplete.Percent)
+            decimal percentWorkComplete = (decimal)(newWork.MppValue > 0 ? actual.MppValue / newWork.MppValue : 0) * 100;
+            if (percentWorkComplete != m_PercentWorkComplete.Percent)
             {
-                m_PercentWorkComplete.Percent = pc;
+                m_PercentWorkComplete.Percent = percentWorkComplete;
                 mustUpdateTask = true;
             }
             // An unassigned fixed-units task moves its finish so its length matches the new work.
@@ -780,7 +779,7 @@ namespace ValdeTra.Mpp
             // work.
             if (Type.TaskType != MPPTaskTypeEnum.FIXED_DURATION)
             {
-                MPPPercent newPercentComplete = new MPPPercent(ParentFile, pc);
+                MPPPercent newPercentComplete = new MPPPercent(ParentFile, percentWorkComplete);
                 mustUpdateTask |= SetFieldPercentComplete(newPercentComplete);
             }
 
@@ -925,13 +924,13 @@ namespace ValdeTra.Mpp
                     // removed. Only calendar days are compared.
                     if (m_Predecessors.Count == 1)
                     {
-                        MPPRelation m_PredecessorsElement = m_Predecessors[0];
-                        if (m_PredecessorsElement.Type == RelationEnum.FINISH_START
-                            && m_PredecessorsElement.Duration.Duration == 0)
+                        MPPRelation predecessor = m_Predecessors[0];
+                        if (predecessor.Type == RelationEnum.FINISH_START
+                            && predecessor.Duration.Duration == 0)
                         {
-                            if (m_PredecessorsElement.RelTask.EarlyFinish.Date.Date > m_ConstraintDate.Date.Date)
+                            if (predecessor.RelTask.EarlyFinish.Date.Date > m_ConstraintDate.Date.Date)
                             {
-                                RemoveRelation(m_PredecessorsElement);
+                                RemoveRelation(predecessor);
                             }
                         }
                     }
@@ -957,23 +956,22 @@ namespace ValdeTra.Mpp
             }
             // Any successor link to a summary task other than finish-to-start or start-to-start
             // refuses the whole edit with false, without touching existing links.
-            if (newSuccessors.Where(rel => { MPPRelation relation = (MPPRelation)rel; return relation.RelTask?.Summary.Bool == true; })
+            if (newSuccessors.Where(rel => { return rel.RelTask?.Summary.Bool == true; })
                          .ToList()
                          .Any(sumRel =>
                 {
-                    MPPRelation relation = (MPPRelation)sumRel;
-                    return relation.Type != RelationEnum.FINISH_START
-                                && relation.Type != RelationEnum.START_START;
+                    return sumRel.Type != RelationEnum.FINISH_START
+                                && sumRel.Type != RelationEnum.START_START;
                 }))
             {
                 return false;
             }
-            List<Task> tasksToRemove = new List<Task>();
+            List<Task> previouslyLinkedTasks = new List<Task>();
             foreach (MPPRelation rel in m_Successors)
             {
                 MPPRelation reverseRel = rel.RelTask.Predecessors.RelationForTask(this);
                 rel.RelTask.Predecessors.remove(reverseRel);
-                tasksToRemove.Add(rel.RelTask);
+                previouslyLinkedTasks.Add(rel.RelTask);
             }
             m_Successors.removeAll();
             foreach (MPPRelation rel in newSuccessors)
@@ -991,7 +989,7 @@ namespace ValdeTra.Mpp
                     reverseRel.Type = rel.Type;
                     reverseRel.ParentTask = rel.RelTask;
                     rel.RelTask.Predecessors.add(reverseRel);
-                    if (!tasksToRemove.Contains(rel.RelTask))
+                    if (!previouslyLinkedTasks.Contains(rel.RelTask))
                     {
                         SetRelMode();
                         rel.RelTask.SetRelMode();
@@ -1128,23 +1126,23 @@ namespace ValdeTra.Mpp
             }
 
             /// <summary>
-            /// Matches only a split with the same start and finish offsets. dsp is null when false
+            /// Matches only a split with the same start and finish offsets. existingSplit is null when false
             /// is returned.
             /// </summary>
-            internal bool Exists(List<Split> splits, out Split dsp)
+            internal bool Exists(List<Split> splits, out Split existingSplit)
             {
-                bool overlaps = false;
-                dsp = null;
+                bool exists = false;
+                existingSplit = null;
                 foreach (Split split in splits)
                 {
                     if (this.fromStart == split.fromStart && this.toFinish == split.toFinish)
                     {
-                        overlaps = true;
-                        dsp = split;
+                        exists = true;
+                        existingSplit = split;
                         break;
                     }
                 }
-                return overlaps;
+                return exists;
             }
 
         } //end class Split

@@ -228,8 +228,8 @@ namespace ValdeTra.Mpp {
                                     Task newParent = this.AboveSameLevel();
                                     Task aboveTask = this.AboveTask();
                                     Task oldParent = this.m_parent;
-                                    predecessors = newParent?.Predecessors.GetListAsRelation().Cast<MPPRelation>().ToList();
-                                    successors = newParent?.Successors.GetListAsRelation().Cast<MPPRelation>().ToList();
+                                    predecessors = newParent?.Predecessors.GetListAsRelation().ToList();
+                                    successors = newParent?.Successors.GetListAsRelation().ToList();
                                     if (ReferenceEquals(newParent, oldParent) || (newParent == null) || ReferenceEquals(aboveTask, oldParent) || (aboveTask == null) || newParent.IsSubproject) {
                                         break;
                                     }
@@ -245,8 +245,8 @@ namespace ValdeTra.Mpp {
                                 else {
                                     Task newParent = this.m_parent.m_parent;
                                     Task oldParent = this.m_parent;
-                                    predecessors = newParent.Predecessors.GetListAsRelation().Cast<MPPRelation>().ToList();
-                                    successors = newParent.Successors.GetListAsRelation().Cast<MPPRelation>().ToList();
+                                    predecessors = newParent.Predecessors.GetListAsRelation().ToList();
+                                    successors = newParent.Successors.GetListAsRelation().ToList();
                                     if (ReferenceEquals(newParent, oldParent)) {
                                         break;
                                     }
@@ -386,8 +386,7 @@ namespace ValdeTra.Mpp {
                     case 335:
                     case 336:
                     {
-                        object textValue = value;
-                        MPPFields.SetTaskPropertyValue(field, this, textValue);
+                        MPPFields.SetTaskPropertyValue(field, this, value);
                         break;
                     }
                     case 416:
@@ -445,8 +444,7 @@ namespace ValdeTra.Mpp {
                         else if (!this.ParseDate(value, out date, Column.IsTaskFinishDate(field))) {
                             break;
                         }
-                        object dateValue = new MPPDate(this.m_parentfile, date);
-                        MPPFields.SetTaskPropertyValue(field, this, dateValue);
+                        MPPFields.SetTaskPropertyValue(field, this, new MPPDate(this.m_parentfile, date));
                         break;
                     }
                     case 103:
@@ -464,8 +462,7 @@ namespace ValdeTra.Mpp {
                         if (!duration.correct || (duration.Duration < 0M)) {
                             return false;
                         }
-                        object durationValue = duration;
-                        MPPFields.SetTaskPropertyValue(field, this, durationValue);
+                        MPPFields.SetTaskPropertyValue(field, this, duration);
                         break;
                     }
                     case 106:
@@ -479,8 +476,7 @@ namespace ValdeTra.Mpp {
                     case 263:
                     case 264:
                     {
-                        object costValue = new MPPCost(this.m_parentfile, value);
-                        MPPFields.SetTaskPropertyValue(field, this, costValue);
+                        MPPFields.SetTaskPropertyValue(field, this, new MPPCost(this.m_parentfile, value));
                         if (this.m_parentfile.ProjectTaskStatusMethod.IsDeadlineAndMaxCostAsTaskMethod) {
                             this.SetStatus();
                         }
@@ -507,8 +503,7 @@ namespace ValdeTra.Mpp {
                     case 315:
                     case 316:
                     {
-                        object numberValue = new MPPNumber(this.m_parentfile, value);
-                        MPPFields.SetTaskPropertyValue(field, this, numberValue);
+                        MPPFields.SetTaskPropertyValue(field, this, new MPPNumber(this.m_parentfile, value));
                         break;
                     }
                     case 72:
@@ -532,11 +527,10 @@ namespace ValdeTra.Mpp {
                     case 300:
                     case 301:
                     {
-                        object flagValue = new MPPBool(this.m_parentfile, value);
-                        MPPFields.SetTaskPropertyValue(field, this, flagValue);
+                        MPPFields.SetTaskPropertyValue(field, this, new MPPBool(this.m_parentfile, value));
                         break;
                     }
-                    case 217:
+                    case TASK_HYPERLINK:
                         if (value != this.Hyperlink) {
                             this.Hyperlink = value;
                             if (string.IsNullOrEmpty(this.Hyperlink)) {
@@ -609,7 +603,7 @@ namespace ValdeTra.Mpp {
                         }
                         break;
 
-                    case 94:
+                    case TASK_RTF_NOTES:
                     {
                         MPPNote note = new MPPNote(value);
                         this.m_Notes = note.RTFText;
@@ -618,8 +612,7 @@ namespace ValdeTra.Mpp {
                     }
                     case 8:
                     {
-                        MPPCost fixedCost = new MPPCost(this.m_parentfile, value);
-                        this.m_FixedCost = fixedCost;
+                        this.m_FixedCost = new MPPCost(this.m_parentfile, value);
                         recalculate = true;
                         break;
                     }
@@ -679,8 +672,7 @@ namespace ValdeTra.Mpp {
                     case 579:
                     case 590:
                     {
-                        object baselineCost = new MPPCost(this.m_parentfile, value);
-                        MPPFields.SetTaskPropertyValue(field, this, baselineCost);
+                        MPPFields.SetTaskPropertyValue(field, this, new MPPCost(this.m_parentfile, value));
                         recalculate = true;
                         this.AddToManuallySetBaselineFields(field);
                         break;
@@ -712,8 +704,7 @@ namespace ValdeTra.Mpp {
                         if (!baselineDuration.correct || (baselineDuration.Duration < 0M)) {
                             return false;
                         }
-                        object durationValue = baselineDuration;
-                        MPPFields.SetTaskPropertyValue(field, this, durationValue);
+                        MPPFields.SetTaskPropertyValue(field, this, baselineDuration);
                         resetBaselineTooltip = true;
                         this.AddToManuallySetBaselineFields(field);
                         break;
@@ -770,8 +761,7 @@ namespace ValdeTra.Mpp {
                         else if (!this.ParseDate(value, out baselineDate, Column.IsTaskFinishDate(field))) {
                             break;
                         }
-                        object dateValue = new MPPDate(this.m_parentfile, baselineDate);
-                        MPPFields.SetTaskPropertyValue(field, this, dateValue);
+                        MPPFields.SetTaskPropertyValue(field, this, new MPPDate(this.m_parentfile, baselineDate));
                         this.AddToManuallySetBaselineFields(field);
                         this.SetMetrics(false, true);
                         break;
@@ -813,8 +803,7 @@ namespace ValdeTra.Mpp {
                         }
                         DateTime? currentDeadline = this.m_Deadline?.Date;
                         if (!((currentDeadline.GetValueOrDefault() == deadline) & currentDeadline.HasValue)) {
-                            object deadlineValue = new MPPDate(this.m_parentfile, deadline);
-                            MPPFields.SetTaskPropertyValue(field, this, deadlineValue);
+                            MPPFields.SetTaskPropertyValue(field, this, new MPPDate(this.m_parentfile, deadline));
                             this.SetMetrics(false, true);
                             recalculate = true;
                         }
@@ -902,8 +891,7 @@ namespace ValdeTra.Mpp {
                     }
                     case 0x70:
                     {
-                        object textValue = value;
-                        MPPFields.SetTaskPropertyValue(field, this, textValue);
+                        MPPFields.SetTaskPropertyValue(field, this, value);
                         break;
                     }
                     case 0x19:
@@ -1037,9 +1025,9 @@ namespace ValdeTra.Mpp {
                     this.BaselineTooltipText = "";
                 }
                 if (this.m_parentfile.UserActivityHistory.Enable) {
-                    string labelValue = this.GetTaskFieldText(field, this.ParentFile.OptionsViewDate.Default, this.ParentFile.Lang);
-                    if ((fieldText != labelValue) && (field != 0x7001)) {
-                        this.m_parentfile.UserActivityHistory.AddSetTaskFieldActivity(this.UniqueID, field, fieldText, labelValue);
+                    string newFieldText = this.GetTaskFieldText(field, this.ParentFile.OptionsViewDate.Default, this.ParentFile.Lang);
+                    if ((fieldText != newFieldText) && (field != 0x7001)) {
+                        this.m_parentfile.UserActivityHistory.AddSetTaskFieldActivity(this.UniqueID, field, fieldText, newFieldText);
                     }
                 }
                 if (field != 0x7001) {

@@ -328,14 +328,14 @@ namespace ValdeTra.Mpp
             if (this == task)
                 return false;
 
-            var subTasksPath = new HashSet<int>();
+            var ancestorIds = new HashSet<int>();
             var parent = task.ParentTask;
             while (parent != null)
             {
-                subTasksPath.Add(parent.ID);
+                ancestorIds.Add(parent.ID);
                 parent = parent.ParentTask;
             }
-            if (subTasksPath.Contains(this.ID))
+            if (ancestorIds.Contains(this.ID))
                 return false;
 
             var pred = new MPPRelationList(m_parentfile, m_Predecessors.ToString() + "," + task.ID);
@@ -361,14 +361,14 @@ namespace ValdeTra.Mpp
             if (this == task)
                 return false;
 
-            var subTasksPath = new HashSet<int>();
+            var ancestorIds = new HashSet<int>();
             var parent = task.ParentTask;
             while (parent != null)
             {
-                subTasksPath.Add(parent.ID);
+                ancestorIds.Add(parent.ID);
                 parent = parent.ParentTask;
             }
-            if (subTasksPath.Contains(this.ID))
+            if (ancestorIds.Contains(this.ID))
                 return false;
 
             var succ = new MPPRelationList(m_parentfile, m_Successors.ToString() + "," + task.ID);
@@ -632,7 +632,7 @@ namespace ValdeTra.Mpp
                 }
                 else if (!PercentComplete.IsCompleted)
                 {
-                    LateDatesSuccesors(calendar, span, ref lateStart, ref lateFinish, relations);
+                    LateDatesFromSuccessors(calendar, span, ref lateStart, ref lateFinish, relations);
                 }
 
                 // MaxValue means no successor produced a date. Late finish then falls back to the
@@ -759,9 +759,8 @@ namespace ValdeTra.Mpp
 
             while (task != null)
             {
-                foreach (var item in task.Successors)
+                foreach (var relation in task.Successors)
                 {
-                    MPPRelation relation = item as MPPRelation;
                     // Start-start and start-finish links count only on the task itself, and only
                     // when it is automatic. Links from ancestors, or from a manual task, are
                     // skipped.
@@ -780,7 +779,7 @@ namespace ValdeTra.Mpp
             return relations;
         }
 
-        private void LateDatesSuccesors(MPXCalendar calendar, TimeSpan span, ref DateTime start, ref DateTime finish, IEnumerable<MPPRelation> relations)
+        private void LateDatesFromSuccessors(MPXCalendar calendar, TimeSpan span, ref DateTime start, ref DateTime finish, IEnumerable<MPPRelation> relations)
         {
             foreach (var relation in relations)
             {

@@ -175,9 +175,9 @@ namespace ValdeTra.Mpp
             // Baseline work is spread evenly over the baseline duration, in working hours of the
             // task calendar. Example: 40 hours of work over 20 hours of duration is 2 per hour, so
             // 5 working hours in the interval give 10.
-            float num = (float)calendar.getDurationInMinutes(start, finish).getDuration(MPPTimeUnit.HOURS);
-            float num2 = (float)(baselineWork.Work / baselineDuration.Duration);
-            return num * num2;
+            float workingHours = (float)calendar.getDurationInMinutes(start, finish).getDuration(MPPTimeUnit.HOURS);
+            float workPerHour = (float)(baselineWork.Work / baselineDuration.Duration);
+            return workingHours * workPerHour;
         }
 
         public float GetBaselineRemainingCumulativeWork(DateTime start, DateTime finish)
@@ -347,8 +347,8 @@ namespace ValdeTra.Mpp
             }
 
             var calendar = m_parentfile.GetProjectCalendar();
-            var percentWorkCmplete = (decimal)0.0;
-            var percentCompleteInPercent = percent == null ? 0 : percent.Percent / (decimal)100.0;
+            var percentWorkComplete = (decimal)0.0;
+            var percentCompleteFraction = percent == null ? 0 : percent.Percent / (decimal)100.0;
 
             // This is the elapsed share of working time from start to date, capped at 1. A
             // zero-length task counts as done once any time has passed. A date on or before start
@@ -360,25 +360,25 @@ namespace ValdeTra.Mpp
 
                 if (duration > (decimal)0.0)
                 {
-                    percentWorkCmplete = hoursToDate / duration;
-                    if (percentWorkCmplete > decimal.One)
+                    percentWorkComplete = hoursToDate / duration;
+                    if (percentWorkComplete > decimal.One)
                     {
-                        percentWorkCmplete = decimal.One;
+                        percentWorkComplete = decimal.One;
                     }
                 }
                 else if (hoursToDate > (decimal)0.0)
                 {
-                    percentWorkCmplete = decimal.One;
+                    percentWorkComplete = decimal.One;
                 }
             }
             else if (date == m_Finish)
             {
-                percentWorkCmplete = decimal.One;
+                percentWorkComplete = decimal.One;
             }
 
             // Progress never exceeds percent complete. Example: 10 of 40 hours elapsed (0.25) with
             // 60% complete gives 0.25, and 80% elapsed with 60% complete gives 0.6.
-            retValue = Math.Min(percentWorkCmplete, percentCompleteInPercent);
+            retValue = Math.Min(percentWorkComplete, percentCompleteFraction);
 
             return retValue;
         }
@@ -555,14 +555,14 @@ namespace ValdeTra.Mpp
             // Summary values sum the children through the lower-case methods. For a child that is
             // itself a summary, those methods return its stored ACWP, BCWP or BCWS_S instead of
             // recomputing it.
-            var acwp = (decimal)(Summary ? getSummaryACWP(statusDate) : getACWP(statusDate));
-            var bcwp = (decimal)(Summary ? getSummaryBCWP(statusDate) : getBCWP(statusDate));
+            var acwp = Summary ? getSummaryACWP(statusDate) : getACWP(statusDate);
+            var bcwp = Summary ? getSummaryBCWP(statusDate) : getBCWP(statusDate);
             // A leaf's BCWS comes from getBCWS, which always measures at the status date
             // regardless of its argument.
-            var bcws = (decimal)(Summary ? getSummaryBCWS(statusDate) : getBCWS(statusDate));
+            var bcws = Summary ? getSummaryBCWS(statusDate) : getBCWS(statusDate);
             // For a summary, BCWS_S equals BCWS, because both are the sum of the children's
             // BCWS_S.
-            var bcws_s = (decimal)(Summary ? bcws : getBCWS_S(statusDate));
+            var bcws_s = Summary ? bcws : getBCWS_S(statusDate);
 
             var bac = BaselineCost == null ? 0 : BaselineCost.Cost;
             var eac = Cost == null ? 0 : Cost.Cost;
@@ -1069,7 +1069,7 @@ namespace ValdeTra.Mpp
             // after them is replaced by this task's record.
             if (UniqueID == 0)
             {
-                var newResult = new byte[48];
+                var newResult = new byte[iRecordLength];
                 Buffer.BlockCopy(data, 0, newResult, 0, iRecordLength);
                 data = newResult;
             }
@@ -1146,11 +1146,11 @@ namespace ValdeTra.Mpp
             // and a 202-byte template leave a 48-byte header.
             if (UniqueID == 0)
             {
-                var iFixedDataSize = data.Length - newData.Length;
-                var newResult = new byte[iFixedDataSize];
+                var iHeaderSize = data.Length - newData.Length;
+                var newResult = new byte[iHeaderSize];
 
-                Buffer.BlockCopy(data, 0, newResult, 0, iFixedDataSize);
-                Buffer.BlockCopy(data, iFixedDataSize, newData, 0, newData.Length);
+                Buffer.BlockCopy(data, 0, newResult, 0, iHeaderSize);
+                Buffer.BlockCopy(data, iHeaderSize, newData, 0, newData.Length);
                 data = newResult;
 
                 // On this path SetMetaFields is never called, so only these baseline flags, the
@@ -1176,12 +1176,12 @@ namespace ValdeTra.Mpp
             // then the header offset grows by the record size: 16 bytes for a null task and 202
             // otherwise. Example: an offset of 1000 gives the record 1000 and leaves the header at
             // 1202.
-            int iUniqueId = MPPUtility.getInt(data, 12);
+            int iRecordOffset = MPPUtility.getInt(data, 12);
 
             MPPUtility.IntAdd(data, 8, 1);
             MPPUtility.IntAdd(data, 12, IsNull ? 16 : 202);
 
-            MPPUtility.setInt(newData, 4, iUniqueId);
+            MPPUtility.setInt(newData, 4, iRecordOffset);
             SetMetaFields(newData);
             ParentFile.SetDocumentEntry(1, stEntryName, stDocName, data, newData);
         }

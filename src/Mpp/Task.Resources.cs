@@ -204,7 +204,7 @@ namespace ValdeTra.Mpp
             }
         }
 
-        /// <summary>The share of the task's cost earned at date (Task.5.cs getStatusPercent).</summary>
+        /// <summary>The share of the task's cost earned at date (getStatusPercent).</summary>
         internal decimal GetStatusPercent(DateTime date)
         {
             return getStatusPercent(date);

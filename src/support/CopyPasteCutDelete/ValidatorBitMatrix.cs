@@ -6,7 +6,7 @@ namespace ValdeTra.support.CopyPasteCutDelete
     public class ValidatorBitMatrix
     {
         /// <summary>
-        ///  Used to validate the bit matrix and return a list with the columns
+        ///  Used to validate the bit matrix and return a list with the selectedRows
         /// </summary>
         /// <exception cref="SelectionException"></exception>
         public static List<int> ValidateAndReturnColumns(BitMatrix bitMatrix)
@@ -17,15 +17,15 @@ namespace ValdeTra.support.CopyPasteCutDelete
             var selectedCells = bitMatrix.GetSelectedCells();
             var selectedColumnsIdx = selectedCells.Select(cell => cell.col).Distinct().ToList();
 
-            HashSet<int> hashSet = null;
+            HashSet<int> firstColumnRows = null;
             foreach (var columnIdx in selectedColumnsIdx)
             {
-                var columns = bitMatrix.GetSelectedCellsInColumn(columnIdx);
+                var selectedRows = bitMatrix.GetSelectedCellsInColumn(columnIdx);
                 // loop over first column
-                if (hashSet is null)
-                    hashSet = new HashSet<int>(columns);
+                if (firstColumnRows is null)
+                    firstColumnRows = new HashSet<int>(selectedRows);
 
-                if (!hashSet.SetEquals(columns))
+                if (!firstColumnRows.SetEquals(selectedRows))
                 {
                     throw new SelectionException("Invalid selection");
                 }

@@ -56,7 +56,7 @@ namespace ValdeTra.support.Fill
                         var mppFile = resourceFrom.ParentFile;
                         var resourceName = resourceFrom.GetResourceFieldText(fieldId, 0, file.Lang);
                         
-                        if (fieldId == 1) // Rename
+                        if (fieldId == Resource.FIELD_NAME) // Rename
                         {
                             var tempResourceName = resourceName;
                             if (mppFile.AllResourcesMerged.ContainsKey(resourceName))

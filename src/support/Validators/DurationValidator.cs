@@ -181,18 +181,18 @@ namespace ValdeTra.support.Validators
             // the digits get removed from the input string
 
             string temp = "";
-            int inputLenght = 0;
+            int position = 0;
 
 
-            while (inputLenght < input.Length)
+            while (position < input.Length)
             {
-                if (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(','))
+                if (Char.IsDigit(input[position]) || input[position].Equals('.') || input[position].Equals(','))
                 {
-                    temp += input[inputLenght];
-                    input = input.Remove(inputLenght, 1);
+                    temp += input[position];
+                    input = input.Remove(position, 1);
                 }
                 else
-                    inputLenght++;
+                    position++;
             }
 
             // the duration of the input string is compared with  every time unit

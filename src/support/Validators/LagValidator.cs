@@ -22,17 +22,17 @@ namespace ValdeTra.support.Validators
 
 
             var temp = "";
-            int inputLenght = 0;
-            while (inputLenght < input.Length)
+            int position = 0;
+            while (position < input.Length)
             {
-                if (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(',')
-                    || input[inputLenght].Equals('-'))
+                if (Char.IsDigit(input[position]) || input[position].Equals('.') || input[position].Equals(',')
+                    || input[position].Equals('-'))
                 {
-                    temp += input[inputLenght];
-                    input = input.Remove(inputLenght, 1);
+                    temp += input[position];
+                    input = input.Remove(position, 1);
                 }
                 else
-                    inputLenght++;
+                    position++;
             }
 
             DurationTimeUnits timeUnits = new DurationTimeUnits(null, null);

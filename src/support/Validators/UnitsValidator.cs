@@ -42,16 +42,16 @@ namespace ValdeTra.support.Validators
             // the digits get removed from the input string
 
             var temp = "";
-            int inputLenght = 0;
-            while (inputLenght < input.Length)
+            int position = 0;
+            while (position < input.Length)
             {
-                if (inputLenght == 0 && (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(',')))
+                if (position == 0 && (Char.IsDigit(input[position]) || input[position].Equals('.') || input[position].Equals(',')))
                 {
-                    temp += input[inputLenght];
+                    temp += input[position];
                     input = input.Remove(0, 1);
                 }
                 else
-                    inputLenght++;
+                    position++;
             }
 
             if ((temp != "") && (input.Equals("%") || input.Equals("")))
@@ -73,16 +73,16 @@ namespace ValdeTra.support.Validators
             // the digits get removed from the input string
 
             var temp = "";
-            int inputLenght = 0;
-            while (inputLenght < input.Length)
+            int position = 0;
+            while (position < input.Length)
             {
-                if (inputLenght == 0 && (Char.IsDigit(input[inputLenght]) || input[inputLenght].Equals('.') || input[inputLenght].Equals(',')))
+                if (position == 0 && (Char.IsDigit(input[position]) || input[position].Equals('.') || input[position].Equals(',')))
                 {
-                    temp += input[inputLenght];
+                    temp += input[position];
                     input = input.Remove(0, 1);
                 }
                 else
-                    inputLenght++;
+                    position++;
             }
 
             if ((temp != "") && (input.Equals(MaterialLabel?.ToLower()) || input.Equals("")))

@@ -1126,8 +1126,8 @@ namespace ValdeTra.Mpp
             }
 
             /// <summary>
-            /// Matches only a split with the same start and finish offsets. existingSplit is null when false
-            /// is returned.
+            /// Matches only a split with the same start and finish offsets. existingSplit is null
+            /// when false is returned.
             /// </summary>
             internal bool Exists(List<Split> splits, out Split existingSplit)
             {

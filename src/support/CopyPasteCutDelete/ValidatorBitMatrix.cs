@@ -6,7 +6,7 @@ namespace ValdeTra.support.CopyPasteCutDelete
     public class ValidatorBitMatrix
     {
         /// <summary>
-        ///  Used to validate the bit matrix and return a list with the selectedRows
+        ///  Used to validate the bit matrix and return a list with the columns
         /// </summary>
         /// <exception cref="SelectionException"></exception>
         public static List<int> ValidateAndReturnColumns(BitMatrix bitMatrix)
